@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace IS.DaldeNia.DAL.Payment
 {
-    public class PaymentReportDAO : AbstractDAO
+    public partial class PaymentReportDAO : AbstractDAO
     {
         public List<Core.Data.ReportConsolidatedKHMAOView> ReportConsolidatedKHMAO(long? inspectorate_Id, DateTime beginDate, DateTime endDate, byte? regionCode) 
         {

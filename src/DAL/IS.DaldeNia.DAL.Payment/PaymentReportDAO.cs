@@ -14,7 +14,7 @@ using IS.DaldeNia.Platform.DAL.Common;
 
 namespace IS.DaldeNia.DAL.Payment
 {
-    public class PaymentReportDAO : AbstractDAO
+    public partial class PaymentReportDAO : AbstractDAO
     {
         public List<ReferenceMaterialView> ReportReferenceMaterialDaltanix(Inspectorate inspectorate, DateTime beginDate, DateTime endDate)
         {

@@ -1,0 +1,9 @@
+namespace IS.DaldeNia.Platform.DAL.Common
+{
+    /// <summary>
+    /// Итоги списка
+    /// </summary>
+    public abstract class TotalCounterBase
+    {
+    }
+}
