@@ -30,6 +30,7 @@ namespace IS.DaldeNia.DAL.Payment
         public IList<KnownPayment> GetAllByPerson(long idPerson)
         {
             return this._unitOfWork.DbSet<KnownPayment>()
+                .Where(x => x.Person.Id == idPerson)
                 .Include(x => x.KBK)
                 .Include(x => x.OKATO)
                 .Include(x => x.Person.Region).ToList();
