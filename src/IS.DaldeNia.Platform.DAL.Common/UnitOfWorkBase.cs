@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace IS.DaldeNia.Platform.DAL.Common
 {
@@ -35,10 +36,15 @@ namespace IS.DaldeNia.Platform.DAL.Common
         }
 
         /// <summary>
-        /// Выполнить запрос; {0}, {1}... становятся параметрами
+        /// Выполнить запрос; {0}, {1}... становятся параметрами. Команда, не возвращающая строк (не SELECT), выполняется с пустым результатом
         /// </summary>
         public List<T> ExecuteQuery<T>(string sql, params object[] args)
         {
+            if (!Regex.IsMatch(sql, @"^\s*(SELECT|WITH)\b", RegexOptions.IgnoreCase))
+            {
+                Context.Database.ExecuteSqlCommand(sql, args);
+                return new List<T>();
+            }
             return Context.Database.SqlQuery<T>(sql, args).ToList();
         }
 
