@@ -143,7 +143,7 @@ namespace SqlServerStandIn
         {
             get
             {
-                return _batches ?? (_batches = Regex.Split(File.ReadAllText(ScriptPath), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase)
+                return _batches ?? (_batches = Regex.Split(Regex.Replace(File.ReadAllText(ScriptPath), @"^\s*--.*$", "", RegexOptions.Multiline), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase)
                     .Where(x => x.Trim().Length > 0).ToList());
             }
         }
