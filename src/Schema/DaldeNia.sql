@@ -208,3 +208,398 @@ RETURNS TABLE AS RETURN (
         AND pd.PaymentDate BETWEEN @beginDate AND @endDate
 )
 GO
+
+-- Operation reports: each function reads dated rows of its own table
+
+CREATE TABLE dbo.ReportOperationSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, PersonType int NULL,
+    GroupNumber int NOT NULL, RowNumber int NOT NULL,
+    OperationCount int NULL, OperationSum decimal(18,2) NULL, Penalty decimal(18,2) NULL, Tax decimal(18,2) NULL, GosTax decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperation (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @personType int)
+RETURNS TABLE AS RETURN (
+    SELECT GroupNumber, RowNumber, SUM(OperationCount) AS OperationCount, SUM(OperationSum) AS OperationSum,
+        SUM(Penalty) AS Penalty, SUM(Tax) AS Tax, SUM(GosTax) AS GosTax
+    FROM dbo.ReportOperationSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND OperationDate BETWEEN @beginDate AND @endDate
+        AND (@personType IS NULL OR PersonType = @personType)
+    GROUP BY GroupNumber, RowNumber
+)
+GO
+CREATE TABLE dbo.ReportOperationWebApiServiceSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, PersonType int NULL, GroupNumber int NOT NULL, RowNumber int NOT NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationWebApiService (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @personType int)
+RETURNS TABLE AS RETURN (
+    SELECT GroupNumber, RowNumber
+    FROM dbo.ReportOperationWebApiServiceSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND OperationDate BETWEEN @beginDate AND @endDate
+        AND (@personType IS NULL OR PersonType = @personType)
+    GROUP BY GroupNumber, RowNumber
+)
+GO
+CREATE TABLE dbo.ReportOperationKbkSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    OperationDate datetime2 NOT NULL, Code nvarchar(20) NULL, PaymentGroup nvarchar(255) NULL, KbkNote nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationKbk (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Code, PaymentGroup, KbkNote
+    FROM dbo.ReportOperationKbkSet
+    WHERE OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Code, PaymentGroup, KbkNote
+)
+GO
+CREATE TABLE dbo.ReportOperationInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    OperationDate datetime2 NOT NULL, Code nvarchar(20) NULL, GroupNumber int NOT NULL, RowNumber int NOT NULL,
+    OperationCount int NULL, OperationSum decimal(18,2) NULL, Penalty decimal(18,2) NULL, Tax decimal(18,2) NULL, GosTax decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationInspectorate (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Code, GroupNumber, RowNumber, SUM(OperationCount) AS OperationCount, SUM(OperationSum) AS OperationSum,
+        SUM(Penalty) AS Penalty, SUM(Tax) AS Tax, SUM(GosTax) AS GosTax
+    FROM dbo.ReportOperationInspectorateSet
+    WHERE OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Code, GroupNumber, RowNumber
+)
+GO
+CREATE TABLE dbo.CheckupOperationSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, IsTempRegistration bit NULL, IsCheckupForOtherInsp bit NOT NULL
+)
+GO
+CREATE VIEW dbo.vwCheckupOperation AS
+SELECT Id, Inspectorate_Id, OperationDate, IsTempRegistration, IsCheckupForOtherInsp FROM dbo.CheckupOperationSet
+GO
+
+-- Payment registers
+
+CREATE TABLE dbo.ReportPaymentGPSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, PaymentGroup_Id bigint NULL, OKATO_Id bigint NULL, KBK nvarchar(20) NULL,
+    RowType int NULL, PersonName nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentGP (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @paymentGroupId bigint, @okatoId bigint, @kbk nvarchar(20))
+RETURNS TABLE AS RETURN (
+    SELECT RowType, PersonName, PaymentDate
+    FROM dbo.ReportPaymentGPSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+        AND (@paymentGroupId IS NULL OR PaymentGroup_Id = @paymentGroupId) AND (@okatoId IS NULL OR OKATO_Id = @okatoId)
+        AND (@kbk IS NULL OR KBK = @kbk)
+)
+GO
+CREATE TABLE dbo.ReportPaymentGPCurrentDistSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, PaymentGroup_Id bigint NULL, OKATO_Id bigint NULL,
+    RowType int NULL, PersonName nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentGPCurrentDist (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @paymentGroupId bigint, @okatoId bigint)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, PersonName, PaymentDate
+    FROM dbo.ReportPaymentGPCurrentDistSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+        AND (@paymentGroupId IS NULL OR PaymentGroup_Id = @paymentGroupId) AND (@okatoId IS NULL OR OKATO_Id = @okatoId)
+)
+GO
+CREATE TABLE dbo.ReportPaymentNVSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, RowType int NULL, PersonName nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentNV (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, PersonName, PaymentDate
+    FROM dbo.ReportPaymentNVSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+)
+GO
+CREATE TABLE dbo.ReportPaymentGPUSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    PaymentDate datetime2 NOT NULL, PaymentGroup_Id bigint NULL, RowType int NULL, InspectorateCodeForOrder bigint NULL, PositionNumber int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentGPU (@beginDate datetime2, @endDate datetime2, @paymentGroupId bigint)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, InspectorateCodeForOrder, PositionNumber
+    FROM dbo.ReportPaymentGPUSet
+    WHERE PaymentDate BETWEEN @beginDate AND @endDate AND (@paymentGroupId IS NULL OR PaymentGroup_Id = @paymentGroupId)
+)
+GO
+CREATE TABLE dbo.ReportPaymentNVUSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    PaymentDate datetime2 NOT NULL, RowType int NULL, InspectorateCodeForOrder bigint NULL, PositionNumber int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentNVU (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, InspectorateCodeForOrder, PositionNumber
+    FROM dbo.ReportPaymentNVUSet
+    WHERE PaymentDate BETWEEN @beginDate AND @endDate
+)
+GO
+-- Positions of the register of services; the summary positions are read by the consolidated reports
+CREATE TABLE dbo.ReportPaymentSDPositionSet (
+    PositionNumber int NOT NULL PRIMARY KEY,
+    Code nvarchar(20) NOT NULL
+)
+GO
+INSERT INTO dbo.ReportPaymentSDPositionSet (PositionNumber, Code) VALUES (1, N'Свод СБ')
+GO
+INSERT INTO dbo.ReportPaymentSDPositionSet (PositionNumber, Code) VALUES (2, N'Свод ГП')
+GO
+INSERT INTO dbo.ReportPaymentSDPositionSet (PositionNumber, Code) VALUES (3, N'Свод Ш')
+GO
+CREATE TABLE dbo.ReportPaymentSDSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, PositionNumber int NOT NULL, PaymentSum decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentSD (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT p.PositionNumber, p.Code, ISNULL((SELECT SUM(s.PaymentSum) FROM dbo.ReportPaymentSDSet s
+        WHERE s.PositionNumber = p.PositionNumber AND (@inspectorateId IS NULL OR s.Inspectorate_Id = @inspectorateId)
+            AND s.PaymentDate BETWEEN @beginDate AND @endDate), 0) AS PeriodPaymentSum
+    FROM dbo.ReportPaymentSDPositionSet p
+)
+GO
+CREATE TABLE dbo.ReportPaymentSDByInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, InspectorateCode bigint NULL, PaymentDate datetime2 NOT NULL, PositionNumber int NOT NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentSDByInspectorate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @positionNumber int)
+RETURNS TABLE AS RETURN (
+    SELECT InspectorateCode, PositionNumber
+    FROM dbo.ReportPaymentSDByInspectorateSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+        AND PositionNumber = @positionNumber
+    GROUP BY InspectorateCode, PositionNumber
+)
+GO
+CREATE TABLE dbo.ReportPaymentPayerSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, PaymentGroup_Id bigint NULL, PersonType bigint NULL,
+    RowType int NULL, PersonName nvarchar(255) NULL, PersonAddress nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentPayer (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @paymentGroupId bigint, @personType bigint)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, PersonName, PersonAddress
+    FROM dbo.ReportPaymentPayerSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+        AND (@paymentGroupId IS NULL OR PaymentGroup_Id = @paymentGroupId) AND (@personType IS NULL OR PersonType = @personType)
+)
+GO
+CREATE TABLE dbo.ReportPaymentKBKSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, PaymentDate datetime2 NOT NULL, PaymentGroup_Id bigint NULL, RowType int NULL, Name nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentKBK (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @paymentGroupId bigint)
+RETURNS TABLE AS RETURN (
+    SELECT RowType, Name
+    FROM dbo.ReportPaymentKBKSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
+        AND (@paymentGroupId IS NULL OR PaymentGroup_Id = @paymentGroupId)
+)
+GO
+CREATE TABLE dbo.ReportPaymentSDByMonthSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, CurrentMonth datetime2 NOT NULL, PositionNumber int NOT NULL, PaymentSum decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentSDByMonth (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @positionNumber int)
+RETURNS TABLE AS RETURN (
+    SELECT CurrentMonth, SUM(PaymentSum) AS PeriodPaymentSum
+    FROM dbo.ReportPaymentSDByMonthSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND CurrentMonth BETWEEN @beginDate AND @endDate
+        AND PositionNumber = @positionNumber
+    GROUP BY CurrentMonth
+)
+GO
+CREATE TABLE dbo.ReportPaymentSDByYearSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, CurrentYear datetime2 NOT NULL, PositionNumber int NOT NULL, PaymentSum decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPaymentSDByYear (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @positionNumber int)
+RETURNS TABLE AS RETURN (
+    SELECT CurrentYear, SUM(PaymentSum) AS PeriodPaymentSum
+    FROM dbo.ReportPaymentSDByYearSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND CurrentYear BETWEEN @beginDate AND @endDate
+        AND PositionNumber = @positionNumber
+    GROUP BY CurrentYear
+)
+GO
+
+-- Checkup diagram: plan, fact, blanks and state duty of checkups by person group (1, 2)
+
+CREATE TABLE dbo.CheckupDiagramSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, CheckupDate datetime2 NOT NULL, PersonGroup_Id int NOT NULL,
+    TractorsAndOther int NULL, Trailer int NULL, ForageAgricalturalMachines int NULL, GrainAgricalturalMachines int NULL, OtherAgricalturalMachines int NULL, TractorsAndOtherFact int NULL, TrailerFact int NULL, ForageAgricalturalMachinesFact int NULL, GrainAgricalturalMachinesFact int NULL, OtherAgricalturalMachinesFact int NULL,
+    CountBlanksTractorsAndOther int NULL, CountBlanksTrailer int NULL, CountBlanksForageAgricalturalMachines int NULL, CountBlanksGrainAgricalturalMachines int NULL, CountBlanksOtherAgricalturalMachines int NULL, GosTaxTractorsAndOther decimal(18,2) NULL, GosTaxTrailer decimal(18,2) NULL, GosTaxForageAgricalturalMachines decimal(18,2) NULL, GosTaxGrainAgricalturalMachines decimal(18,2) NULL, GosTaxOtherAgricalturalMachines decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetCheckupDiagram (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT PersonGroup_Id, TractorsAndOther, Trailer, ForageAgricalturalMachines, GrainAgricalturalMachines, OtherAgricalturalMachines, TractorsAndOtherFact, TrailerFact, ForageAgricalturalMachinesFact,
+        GrainAgricalturalMachinesFact, OtherAgricalturalMachinesFact, CountBlanksTractorsAndOther, CountBlanksTrailer, CountBlanksForageAgricalturalMachines, CountBlanksGrainAgricalturalMachines, CountBlanksOtherAgricalturalMachines,
+        GosTaxTractorsAndOther, GosTaxTrailer, GosTaxForageAgricalturalMachines, GosTaxGrainAgricalturalMachines, GosTaxOtherAgricalturalMachines
+    FROM dbo.CheckupDiagramSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND CheckupDate BETWEEN @beginDate AND @endDate
+)
+GO
+CREATE TABLE dbo.CheckupDiagram36Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, CheckupDate datetime2 NOT NULL, PersonGroup_Id int NOT NULL,
+    TractorsAndOther int NULL, Trailer int NULL, ForageAgricalturalMachines int NULL, GrainAgricalturalMachines int NULL, OtherAgricalturalMachines int NULL, TractorsAndOtherFact int NULL, TrailerFact int NULL, ForageAgricalturalMachinesFact int NULL, GrainAgricalturalMachinesFact int NULL, OtherAgricalturalMachinesFact int NULL,
+    CountBlanksTractorsAndOther int NULL, CountBlanksTrailer int NULL, CountBlanksForageAgricalturalMachines int NULL, CountBlanksGrainAgricalturalMachines int NULL, CountBlanksOtherAgricalturalMachines int NULL, GosTaxTractorsAndOther decimal(18,2) NULL, GosTaxTrailer decimal(18,2) NULL, GosTaxForageAgricalturalMachines decimal(18,2) NULL, GosTaxGrainAgricalturalMachines decimal(18,2) NULL, GosTaxOtherAgricalturalMachines decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetCheckupDiagram36 (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT PersonGroup_Id, TractorsAndOther, Trailer, ForageAgricalturalMachines, GrainAgricalturalMachines, OtherAgricalturalMachines, TractorsAndOtherFact, TrailerFact, ForageAgricalturalMachinesFact,
+        GrainAgricalturalMachinesFact, OtherAgricalturalMachinesFact, CountBlanksTractorsAndOther, CountBlanksTrailer, CountBlanksForageAgricalturalMachines, CountBlanksGrainAgricalturalMachines, CountBlanksOtherAgricalturalMachines,
+        GosTaxTractorsAndOther, GosTaxTrailer, GosTaxForageAgricalturalMachines, GosTaxGrainAgricalturalMachines, GosTaxOtherAgricalturalMachines
+    FROM dbo.CheckupDiagram36Set
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND CheckupDate BETWEEN @beginDate AND @endDate
+)
+GO
+
+-- DER20 statements of a year
+
+CREATE TABLE dbo.DER20_1Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Year int NOT NULL, Name nvarchar(255) NOT NULL, [Plan] int NULL, [Fact] int NULL
+)
+GO
+CREATE FUNCTION dbo.fnDER20_1 (@year int)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM([Plan]) AS [Plan], SUM([Fact]) AS [Fact]
+    FROM dbo.DER20_1Set
+    WHERE Year = @year
+    GROUP BY Name
+)
+GO
+CREATE TABLE dbo.DER20_2Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Year int NOT NULL, Name nvarchar(255) NOT NULL, [Count] int NULL
+)
+GO
+CREATE FUNCTION dbo.fnDER20_2 (@year int)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM([Count]) AS [Count]
+    FROM dbo.DER20_2Set
+    WHERE Year = @year
+    GROUP BY Name
+)
+GO
+CREATE TABLE dbo.DER20_3Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Year int NOT NULL, Name nvarchar(255) NOT NULL, [Sum] decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnDER20_3 (@year int)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM([Sum]) AS [Sum]
+    FROM dbo.DER20_3Set
+    WHERE Year = @year
+    GROUP BY Name
+)
+GO
+CREATE TABLE dbo.DER20_4Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Year int NOT NULL, Name nvarchar(255) NOT NULL, [Count] int NULL
+)
+GO
+CREATE FUNCTION dbo.fnDER20_4 (@year int)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM([Count]) AS [Count]
+    FROM dbo.DER20_4Set
+    WHERE Year = @year
+    GROUP BY Name
+)
+GO
+CREATE TABLE dbo.DER20_5Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Year int NOT NULL, Name nvarchar(255) NOT NULL, [Count] int NULL
+)
+GO
+CREATE FUNCTION dbo.fnDER20_5 (@year int)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM([Count]) AS [Count]
+    FROM dbo.DER20_5Set
+    WHERE Year = @year
+    GROUP BY Name
+)
+GO
+
+-- OKOPF reports
+
+CREATE TABLE dbo.ReportOperationOkopfSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, Name nvarchar(255) NOT NULL, OperationCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationOkopf (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM(OperationCount) AS OperationCount
+    FROM dbo.ReportOperationOkopfSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Name
+)
+GO
+CREATE TABLE dbo.ReportAccrualOkopfSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, Name nvarchar(255) NOT NULL, AccrualSum decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportAccrualOkopf (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Name, SUM(AccrualSum) AS AccrualSum
+    FROM dbo.ReportAccrualOkopfSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Name
+)
+GO
+
+-- Operations by person
+
+CREATE TABLE dbo.ReportOperationByPersonSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationType_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    InspectorateCode bigint NULL, PersonName nvarchar(255) NULL, PersonNumber bigint NULL, OperationName nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationByPerson (@inspectorateId bigint, @operationTypeId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT InspectorateCode, PersonName, PersonNumber, OperationName, OperationDate
+    FROM dbo.ReportOperationByPersonSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@operationTypeId IS NULL OR OperationType_Id = @operationTypeId)
+        AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND (@endDate IS NULL OR OperationDate <= @endDate)
+)
+GO
+CREATE TABLE dbo.ReportOperationByPersonInnKbkSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationType_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    InspectorateCode bigint NULL, PersonName nvarchar(255) NULL, PersonNumber bigint NULL, OperationName nvarchar(255) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportOperationByPersonInnKbk (@inspectorateId bigint, @operationTypeId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT InspectorateCode, PersonName, PersonNumber, OperationName, OperationDate
+    FROM dbo.ReportOperationByPersonInnKbkSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@operationTypeId IS NULL OR OperationType_Id = @operationTypeId)
+        AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND (@endDate IS NULL OR OperationDate <= @endDate)
+)
+GO
