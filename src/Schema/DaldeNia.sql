@@ -603,3 +603,457 @@ RETURNS TABLE AS RETURN (
         AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND (@endDate IS NULL OR OperationDate <= @endDate)
 )
 GO
+
+-- Consolidated reports: each function reads dated rows of its own table; per inspectorate they are summed
+
+CREATE TABLE dbo.ReportMediumCarByOwnerGroupSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    CarsApkCount int NULL, CarsJuridicalCount int NULL, CarsPhysicalCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumCarByOwnerGroup (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(CarsApkCount) AS CarsApkCount,
+        SUM(CarsJuridicalCount) AS CarsJuridicalCount,
+        SUM(CarsPhysicalCount) AS CarsPhysicalCount
+    FROM dbo.ReportMediumCarByOwnerGroupSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportMediumCarRegistrationNewOldSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    RegistrationNewCount int NULL, RegistrationOldCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumCarRegistrationNewOld (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(RegistrationNewCount) AS RegistrationNewCount,
+        SUM(RegistrationOldCount) AS RegistrationOldCount
+    FROM dbo.ReportMediumCarRegistrationNewOldSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportMediumOperationSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    DeregistrationCount int NULL, WriteOffCount int NULL, CertificateCount int NULL, CertificateNationalCount int NULL,
+    CertificateChangeCount int NULL, CertificateChangeInTimeCount int NULL, MortgageCount int NULL, AdministrativeViolationCount int NULL,
+    PrescriptionCount int NULL, PenaltySum decimal(18,2) NULL, CanceledPenaltySum decimal(18,2) NULL, GostaxSum decimal(18,2) NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumOperation (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(DeregistrationCount) AS DeregistrationCount,
+        SUM(WriteOffCount) AS WriteOffCount,
+        SUM(CertificateCount) AS CertificateCount,
+        SUM(CertificateNationalCount) AS CertificateNationalCount,
+        SUM(CertificateChangeCount) AS CertificateChangeCount,
+        SUM(CertificateChangeInTimeCount) AS CertificateChangeInTimeCount,
+        SUM(MortgageCount) AS MortgageCount,
+        SUM(AdministrativeViolationCount) AS AdministrativeViolationCount,
+        SUM(PrescriptionCount) AS PrescriptionCount,
+        SUM(PenaltySum) AS PenaltySum,
+        SUM(CanceledPenaltySum) AS CanceledPenaltySum,
+        SUM(GostaxSum) AS GostaxSum
+    FROM dbo.ReportMediumOperationSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportMediumKCHSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    CheckupShownCount int NULL, CheckupNotDoneCount int NULL, CheckupDoneCount int NULL, CheckupDoneApkCount int NULL,
+    CheckupDoneJuridicalCount int NULL, CheckupDonePhysicalCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumKCH (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(CheckupShownCount) AS CheckupShownCount,
+        SUM(CheckupNotDoneCount) AS CheckupNotDoneCount,
+        SUM(CheckupDoneCount) AS CheckupDoneCount,
+        SUM(CheckupDoneApkCount) AS CheckupDoneApkCount,
+        SUM(CheckupDoneJuridicalCount) AS CheckupDoneJuridicalCount,
+        SUM(CheckupDonePhysicalCount) AS CheckupDonePhysicalCount
+    FROM dbo.ReportMediumKCHSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+-- Checkups of cars registered in another region than @regionCode
+
+CREATE TABLE dbo.ReportMediumKCHOtherRegionSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, CarRegionCode nvarchar(10) NULL,
+    CheckupShownOtherRegionCount int NULL, CheckupNotDoneOtherRegionCount int NULL, CheckupDoneOtherRegionCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumKCHOtherRegion (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @regionCode nvarchar(10))
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(CheckupShownOtherRegionCount) AS CheckupShownOtherRegionCount,
+        SUM(CheckupNotDoneOtherRegionCount) AS CheckupNotDoneOtherRegionCount,
+        SUM(CheckupDoneOtherRegionCount) AS CheckupDoneOtherRegionCount
+    FROM dbo.ReportMediumKCHOtherRegionSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate AND CarRegionCode <> @regionCode
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportPersonCreateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    PhysicalCount int NULL, JuridicalCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportPersonCreate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(PhysicalCount) AS PhysicalCount,
+        SUM(JuridicalCount) AS JuridicalCount
+    FROM dbo.ReportPersonCreateSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportCarRegistrationByInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    CarCount int NULL, TrailerCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportCarRegistrationByInspectorate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id AS Id, SUM(CarCount) AS CarCount, SUM(TrailerCount) AS TrailerCount
+    FROM dbo.ReportCarRegistrationByInspectorateSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportCarDeregistrationByInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    CarCount int NULL, TrailerCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportCarDeregistrationByInspectorate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id AS Id, SUM(CarCount) AS CarCount, SUM(TrailerCount) AS TrailerCount
+    FROM dbo.ReportCarDeregistrationByInspectorateSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportAttractionSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    AttractionsTotalCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportAttraction (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(AttractionsTotalCount) AS AttractionsTotalCount
+    FROM dbo.ReportAttractionSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.GetEPGUStatementByInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, InspectorateCode bigint NULL,
+    ExamineeCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetEPGUStatementByInspectorate (@inspectorateCode bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT InspectorateCode AS Inspectorate, ExamineeCount
+    FROM dbo.GetEPGUStatementByInspectorateSet
+    WHERE (@inspectorateCode IS NULL OR InspectorateCode = @inspectorateCode) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+)
+GO
+
+CREATE TABLE dbo.GetExamineeExamByInspectorateSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    ExamineeCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetExamineeExamByInspectorate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(ExamineeCount) AS ExamineeCount
+    FROM dbo.GetExamineeExamByInspectorateSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportWorkOnLineSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, InspectorateCode bigint NULL,
+    RaidCount int NULL, WorkOnLineCount int NULL, ViolationCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportWorkOnLine (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id, InspectorateCode, SUM(RaidCount) AS RaidCount,
+        SUM(WorkOnLineCount) AS WorkOnLineCount,
+        SUM(ViolationCount) AS ViolationCount
+    FROM dbo.ReportWorkOnLineSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id, InspectorateCode
+)
+GO
+
+CREATE TABLE dbo.ReportCarRegistrationSubSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, IsReregistration bit NOT NULL,
+    TotalCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportCarRegistrationSub (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT TotalCount, IsReregistration
+    FROM dbo.ReportCarRegistrationSubSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+)
+GO
+
+-- KHMAO: @isPhysical 1 for physical persons, 0 for juridical
+
+CREATE TABLE dbo.ReportMediumOperationKHMAOSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, IsPhysical bit NOT NULL,
+    RegistrationCount int NULL, DeregistrationCount int NULL, CheckupCount int NULL, AdmissionTicketCount int NULL,
+    TempRegistrationCount int NULL, CertificateTotalCount int NULL, ProtocolCount int NULL, PrescriptionCount int NULL,
+    FineSum decimal(18,2) NULL, ProtocolATCount int NULL, PrescriptionATCount int NULL, FineATSum decimal(18,2) NULL,
+    ProtocolTaxiCount int NULL, PrescriptionTaxiCount int NULL, FineTaxiSum decimal(18,2) NULL, AttractionRegistrationCount int NULL,
+    AttractionDeregistrationCount int NULL, AttractionChangeCount int NULL, AdmissionTicketATCount int NULL, CheckupATCount int NULL,
+    PsmToTradeOrgCount int NULL, TaxiLicenseCount int NULL, PsmDataChangeCount int NULL, AggregateCertificateCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumOperationKHMAO (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @isPhysical bit)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id,
+        SUM(RegistrationCount) AS RegistrationCount,
+        SUM(DeregistrationCount) AS DeregistrationCount,
+        SUM(CheckupCount) AS CheckupCount,
+        SUM(AdmissionTicketCount) AS AdmissionTicketCount,
+        SUM(TempRegistrationCount) AS TempRegistrationCount,
+        SUM(CertificateTotalCount) AS CertificateTotalCount,
+        SUM(ProtocolCount) AS ProtocolCount,
+        SUM(PrescriptionCount) AS PrescriptionCount,
+        SUM(FineSum) AS FineSum,
+        SUM(ProtocolATCount) AS ProtocolATCount,
+        SUM(PrescriptionATCount) AS PrescriptionATCount,
+        SUM(FineATSum) AS FineATSum,
+        SUM(ProtocolTaxiCount) AS ProtocolTaxiCount,
+        SUM(PrescriptionTaxiCount) AS PrescriptionTaxiCount,
+        SUM(FineTaxiSum) AS FineTaxiSum,
+        SUM(AttractionRegistrationCount) AS AttractionRegistrationCount,
+        SUM(AttractionDeregistrationCount) AS AttractionDeregistrationCount,
+        SUM(AttractionChangeCount) AS AttractionChangeCount,
+        SUM(AdmissionTicketATCount) AS AdmissionTicketATCount,
+        SUM(CheckupATCount) AS CheckupATCount,
+        SUM(PsmToTradeOrgCount) AS PsmToTradeOrgCount,
+        SUM(TaxiLicenseCount) AS TaxiLicenseCount,
+        SUM(PsmDataChangeCount) AS PsmDataChangeCount,
+        SUM(AggregateCertificateCount) AS AggregateCertificateCount
+    FROM dbo.ReportMediumOperationKHMAOSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate AND IsPhysical = @isPhysical
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.ReportMediumKHMAOGetTransitSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, IsPhysical bit NOT NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumKHMAOGetTransit (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @isPhysical bit)
+RETURNS TABLE AS RETURN (
+    SELECT Id, Inspectorate_Id
+    FROM dbo.ReportMediumKHMAOGetTransitSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate AND IsPhysical = @isPhysical
+)
+GO
+
+CREATE TABLE dbo.ReportMediumKHMAOTaxiLicenseReturnedSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportMediumKHMAOTaxiLicenseReturned (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Id, Inspectorate_Id
+    FROM dbo.ReportMediumKHMAOTaxiLicenseReturnedSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+)
+GO
+
+CREATE TABLE dbo.GetConsolidatedReportAnalisationCarCountSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    TotalCount int NULL, RegistrationCount int NULL, NewRegistrationCount int NULL, ReregistrationCount int NULL,
+    DeregistrationCount int NULL, DeregistrationChangeOwnerCount int NULL, DeregistrationWriteOffCount int NULL, TempRegistration int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetConsolidatedReportAnalisationCarCount (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT r.Inspectorate_Id AS Id, i.ShortPrintName,
+        SUM(r.TotalCount) AS TotalCount,
+        SUM(r.RegistrationCount) AS RegistrationCount,
+        SUM(r.NewRegistrationCount) AS NewRegistrationCount,
+        SUM(r.ReregistrationCount) AS ReregistrationCount,
+        SUM(r.DeregistrationCount) AS DeregistrationCount,
+        SUM(r.DeregistrationChangeOwnerCount) AS DeregistrationChangeOwnerCount,
+        SUM(r.DeregistrationWriteOffCount) AS DeregistrationWriteOffCount,
+        SUM(r.TempRegistration) AS TempRegistration
+    FROM dbo.GetConsolidatedReportAnalisationCarCountSet r
+    LEFT JOIN dbo.InspectorateSet i ON i.Id = r.Inspectorate_Id
+    WHERE r.OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY r.Inspectorate_Id, i.ShortPrintName
+)
+GO
+
+CREATE TABLE dbo.GetConsolidatedReportAnalisationCarSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    TotalCount int NULL, RegistrationCount int NULL, NewRegistrationCount int NULL, ReregistrationCount int NULL,
+    DeregistrationCount int NULL, DeregistrationChangeOwnerCount int NULL, DeregistrationWriteOffCount int NULL, TempRegistration int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetConsolidatedReportAnalisationCar (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT r.Inspectorate_Id AS Id, i.ShortPrintName,
+        SUM(r.TotalCount) AS TotalCount,
+        SUM(r.RegistrationCount) AS RegistrationCount,
+        SUM(r.NewRegistrationCount) AS NewRegistrationCount,
+        SUM(r.ReregistrationCount) AS ReregistrationCount,
+        SUM(r.DeregistrationCount) AS DeregistrationCount,
+        SUM(r.DeregistrationChangeOwnerCount) AS DeregistrationChangeOwnerCount,
+        SUM(r.DeregistrationWriteOffCount) AS DeregistrationWriteOffCount,
+        SUM(r.TempRegistration) AS TempRegistration
+    FROM dbo.GetConsolidatedReportAnalisationCarSet r
+    LEFT JOIN dbo.InspectorateSet i ON i.Id = r.Inspectorate_Id
+    WHERE r.OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY r.Inspectorate_Id, i.ShortPrintName
+)
+GO
+
+-- Cars of the inspectorate registered by @endDate (region 36)
+
+CREATE TABLE dbo.ReportCarByInspectorate36Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    CarCount int NULL
+)
+GO
+CREATE FUNCTION dbo.fnReportCarByInspectorate36 (@inspectorateId bigint, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT SUM(CarCount) AS TotalCount
+    FROM dbo.ReportCarByInspectorate36Set
+    WHERE Inspectorate_Id = @inspectorateId AND OperationDate <= @endDate
+)
+GO
+
+CREATE TABLE dbo.GetConsolidationReportCompareYearsSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    TotalCount int NULL, RegistrationCount int NULL, CheckupCount int NULL, TotalCount36 int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetConsolidationReportCompareYears (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id AS Id,
+        SUM(TotalCount) AS TotalCount,
+        SUM(RegistrationCount) AS RegistrationCount,
+        SUM(CheckupCount) AS CheckupCount,
+        SUM(TotalCount36) AS TotalCount36
+    FROM dbo.GetConsolidationReportCompareYearsSet
+    WHERE OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.GetConsolidationReportCompareYears36Set (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    TotalCount int NULL, RegistrationCount int NULL, CheckupCount int NULL, TotalCount36 int NULL
+)
+GO
+CREATE FUNCTION dbo.fnGetConsolidationReportCompareYears36 (@beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id AS Id,
+        SUM(TotalCount) AS TotalCount,
+        SUM(RegistrationCount) AS RegistrationCount,
+        SUM(CheckupCount) AS CheckupCount,
+        SUM(TotalCount36) AS TotalCount36
+    FROM dbo.GetConsolidationReportCompareYears36Set
+    WHERE OperationDate BETWEEN @beginDate AND @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.KCH1ForShortReportSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL,
+    AllCar int NULL, AllAPK int NULL, AllCheckup int NULL, APKCheckup int NULL
+)
+GO
+CREATE FUNCTION dbo.fnKCH1ForShortReport (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2)
+RETURNS TABLE AS RETURN (
+    SELECT Inspectorate_Id AS Id,
+        SUM(AllCar) AS AllCar,
+        SUM(AllAPK) AS AllAPK,
+        SUM(AllCheckup) AS AllCheckup,
+        SUM(APKCheckup) AS APKCheckup
+    FROM dbo.KCH1ForShortReportSet
+    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND (@beginDate IS NULL OR OperationDate >= @beginDate) AND OperationDate <= @endDate
+    GROUP BY Inspectorate_Id
+)
+GO
+
+CREATE TABLE dbo.TempRegistrationSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, IsCheckup bit NOT NULL
+)
+GO
+CREATE VIEW dbo.vwTempRegistration AS
+SELECT Id, Inspectorate_Id, OperationDate, IsCheckup FROM dbo.TempRegistrationSet
+GO
+
+CREATE TABLE dbo.AdministrativeViolationSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL, Paid decimal(18,2) NULL
+)
+GO
+CREATE VIEW dbo.vwAdministrativeViolation AS
+SELECT Id, Inspectorate_Id, OperationDate, Paid FROM dbo.AdministrativeViolationSet
+GO
+
+CREATE TABLE dbo.LeasingSet (
+    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Inspectorate_Id bigint NULL, OperationDate datetime2 NOT NULL
+)
+GO
+CREATE VIEW dbo.vwLeasing AS
+SELECT Id, Inspectorate_Id, OperationDate FROM dbo.LeasingSet
+GO
