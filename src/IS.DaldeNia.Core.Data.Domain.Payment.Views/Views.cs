@@ -106,6 +106,8 @@ namespace IS.DaldeNia.Core.Data.Domain.Payment.Views
     {
         public int? PositionNumber { get; set; }
         public long? InspectorateCode { get; set; }
+        public string Code { get; set; }
+        public decimal? PeriodPaymentSum { get; set; }
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Platform.Core.Data
         public long Id { get; set; }
         public string Code { get; set; }
         public long? Inspectorate_Id { get; set; }
-        public virtual Inspectorate Inspectorate { get; set; }
+        public Inspectorate Inspectorate { get; set; }
         public bool IsActive { get; set; }
         public bool IsDefault { get; set; }
         public bool IsDefaultForSite { get; set; }

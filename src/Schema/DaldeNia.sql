@@ -218,14 +218,25 @@ CREATE TABLE dbo.ReportOperationSet (
     OperationCount int NULL, OperationSum decimal(18,2) NULL, Penalty decimal(18,2) NULL, Tax decimal(18,2) NULL, GosTax decimal(18,2) NULL
 )
 GO
+-- The rows (group, row) of the operation report form: every one is returned, with zeros when the period has none
+CREATE TABLE dbo.ReportOperationPositionSet (
+    GroupNumber int NOT NULL,
+    RowNumber int NOT NULL,
+    PRIMARY KEY (GroupNumber, RowNumber)
+)
+GO
+INSERT INTO dbo.ReportOperationPositionSet (GroupNumber, RowNumber) VALUES (1, 1), (1, 2), (2, 2), (3, 1), (4, 0), (4, 1), (5, 0), (6, 0), (6, 1), (6, 2),
+    (7, 1), (7, 2), (8, 0), (11, 1), (11, 2), (11, 3), (11, 4), (11, 5), (11, 21), (12, 1)
+GO
 CREATE FUNCTION dbo.fnReportOperation (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @personType int)
 RETURNS TABLE AS RETURN (
-    SELECT GroupNumber, RowNumber, SUM(OperationCount) AS OperationCount, SUM(OperationSum) AS OperationSum,
-        SUM(Penalty) AS Penalty, SUM(Tax) AS Tax, SUM(GosTax) AS GosTax
-    FROM dbo.ReportOperationSet
-    WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND OperationDate BETWEEN @beginDate AND @endDate
-        AND (@personType IS NULL OR PersonType = @personType)
-    GROUP BY GroupNumber, RowNumber
+    SELECT p.GroupNumber, p.RowNumber, ISNULL(SUM(r.OperationCount), 0) AS OperationCount, ISNULL(SUM(r.OperationSum), 0) AS OperationSum,
+        ISNULL(SUM(r.Penalty), 0) AS Penalty, ISNULL(SUM(r.Tax), 0) AS Tax, ISNULL(SUM(r.GosTax), 0) AS GosTax
+    FROM dbo.ReportOperationPositionSet p
+    LEFT JOIN dbo.ReportOperationSet r ON r.GroupNumber = p.GroupNumber AND r.RowNumber = p.RowNumber
+        AND (@inspectorateId IS NULL OR r.Inspectorate_Id = @inspectorateId) AND r.OperationDate BETWEEN @beginDate AND @endDate
+        AND (@personType IS NULL OR r.PersonType = @personType)
+    GROUP BY p.GroupNumber, p.RowNumber
 )
 GO
 CREATE TABLE dbo.ReportOperationWebApiServiceSet (
@@ -373,12 +384,12 @@ RETURNS TABLE AS RETURN (
 GO
 CREATE TABLE dbo.ReportPaymentSDByInspectorateSet (
     Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    Inspectorate_Id bigint NULL, InspectorateCode bigint NULL, PaymentDate datetime2 NOT NULL, PositionNumber int NOT NULL
+    Inspectorate_Id bigint NULL, InspectorateCode bigint NULL, PaymentDate datetime2 NOT NULL, PositionNumber int NOT NULL, PaymentSum decimal(18,2) NULL
 )
 GO
 CREATE FUNCTION dbo.fnReportPaymentSDByInspectorate (@inspectorateId bigint, @beginDate datetime2, @endDate datetime2, @positionNumber int)
 RETURNS TABLE AS RETURN (
-    SELECT InspectorateCode, PositionNumber
+    SELECT InspectorateCode, PositionNumber, ISNULL(SUM(PaymentSum), 0) AS PeriodPaymentSum
     FROM dbo.ReportPaymentSDByInspectorateSet
     WHERE (@inspectorateId IS NULL OR Inspectorate_Id = @inspectorateId) AND PaymentDate BETWEEN @beginDate AND @endDate
         AND PositionNumber = @positionNumber

@@ -199,12 +199,17 @@ namespace IS.DaldeNia.DAL.Payment.Tests
         public void ConsolidatedShort()
         {
             Row("KCH1ForShortReportSet", a.Id, ThisYear, "AllCar, AllCheckup, AllAPK, APKCheckup", 8, 2, 0, 0);
+            Row("KCH1ForShortReportSet", b.Id, ThisYear, "AllCar, AllCheckup, AllAPK, APKCheckup", 4, 1, 2, 1);
             Row("GetConsolidatedReportAnalisationCarSet", a.Id, ThisYear, "RegistrationCount, DeregistrationWriteOffCount", 3, 1);
             Row("LeasingSet", a.Id, ThisYear, "Inspectorate_Id", a.Id);
             Row("LeasingSet", a.Id, LastYear, "Inspectorate_Id", a.Id);
             Rows.ExecuteQuery<int>("INSERT INTO ReportOperationSet (Inspectorate_Id, OperationDate, GroupNumber, RowNumber, OperationCount) VALUES ({0}, {1}, 5, 0, 2), ({0}, {1}, 6, 0, 3), ({0}, {1}, 6, 2, 1)", a.Id, ThisYear);
 
-            var row = dao.GetConsolidatedReportShort(null, Begin, End, 89).Single();
+            var rows = dao.GetConsolidatedReportShort(null, Begin, End, 89);
+            var row = rows.Single(x => x.Id == a.Id);
+            var withoutOperations = rows.Single(x => x.Id == b.Id);
+            Assert.Equal(0, withoutOperations.GaveCertificateCount);
+            Assert.Equal(50m, withoutOperations.ProccentChechupAPK);
             Assert.Equal(3, row.RegistrationCount);
             Assert.Equal(1, row.DeregistrationWriteOffCount);
             Assert.Equal(1, row.LeasingCount);

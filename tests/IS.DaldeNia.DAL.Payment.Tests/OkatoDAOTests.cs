@@ -42,6 +42,10 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Assert.Equal(Ids(new[] { c, d }), Ids(dao.GetByCodeOrInspectorateId("444", second.Id)));
             Assert.Equal(Ids(new[] { c, d }), Ids(dao.GetByInspectorateIdOrCode("444", second.Id)));
             Assert.All(dao.GetAllWithotInspectorate(), x => Assert.Null(x.Inspectorate));
+            var withoutInspectorate = new OkatoDAO(new UnitOfWork(false)).GetAllWithotInspectorate();
+            Assert.Equal(Ids(new[] { a, b, c, d }), Ids(withoutInspectorate));
+            Assert.All(withoutInspectorate, x => Assert.Null(x.Inspectorate));
+            Assert.Equal(second.Id, withoutInspectorate.Single(x => x.Id == c.Id).Inspectorate_Id);
         }
 
         [Fact]

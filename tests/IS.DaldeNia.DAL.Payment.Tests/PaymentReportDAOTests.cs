@@ -50,7 +50,7 @@ namespace IS.DaldeNia.DAL.Payment.Tests
 
             var report = dao.ReportOperationMain(1, Begin, End, isDiagramm: true);
 
-            Assert.Equal(new[] { "1/2", "2/2", "3/1", "4/0", "5/0", "13/0" }, report.Select(x => x.GroupNumber + "/" + x.RowNumber));
+            Assert.Equal(new[] { "1/2", "2/2", "3/1", "4/0", "5/0", "13/0" }, report.Where(x => x.OperationCount > 0).Select(x => x.GroupNumber + "/" + x.RowNumber));
             var ordinary = report.Single(x => x.GroupNumber == 5);
             Assert.Equal(5, ordinary.OperationCount);
             Assert.Equal(150m, ordinary.OperationSum);
@@ -67,10 +67,13 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Operation(1, Inside, 2, 12, 1, 3, 30m);
             Operation(2, Inside, 2, 1, 1, 4, 40m);
 
-            Assert.Equal(2, dao.ReportOperationMain(1, Begin, End, personType: 2).Single().OperationCount);
-            Assert.Equal(3, dao.ReportOperationMain(1, Begin, End).Single().OperationCount);
+            Assert.Equal(2, dao.ReportOperationMain(1, Begin, End, personType: 2).Sum(x => x.OperationCount));
+            var main = dao.ReportOperationMain(1, Begin, End);
+            Assert.Equal(19, main.Count);
+            Assert.Equal(3, main.Sum(x => x.OperationCount));
             var consolidated = dao.ReportOperationConsolidated(null, Begin, End, 2);
-            Assert.Equal(new[] { 6, 3 }, consolidated.Select(x => x.OperationCount.Value));
+            Assert.Equal(new[] { 6, 3 }, consolidated.Where(x => x.OperationCount > 0).Select(x => x.OperationCount.Value));
+            Assert.Equal(0m, consolidated.Single(x => x.GroupNumber == 6 && x.RowNumber == 2).OperationSum);
         }
 
         [Fact]
@@ -94,7 +97,7 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Sql("INSERT INTO ReportPaymentGPUSet (PaymentDate, PaymentGroup_Id, RowType, InspectorateCodeForOrder, PositionNumber) VALUES ({0}, 5, 1, 20, 1), ({0}, 5, 1, 10, 2), ({0}, 6, 0, 5, 1)", Inside);
             Sql("INSERT INTO ReportPaymentNVUSet (PaymentDate, RowType, InspectorateCodeForOrder, PositionNumber) VALUES ({0}, 1, 10, 2), ({0}, 1, 10, 1), ({1}, 0, 1, 1)", Inside, Outside);
             Sql("INSERT INTO ReportPaymentSDSet (Inspectorate_Id, PaymentDate, PositionNumber, PaymentSum) VALUES (1, {0}, 2, 100), (1, {0}, 2, 50), (2, {0}, 2, 7), (1, {1}, 1, 9)", Inside, Outside);
-            Sql("INSERT INTO ReportPaymentSDByInspectorateSet (Inspectorate_Id, InspectorateCode, PaymentDate, PositionNumber) VALUES (2, 20, {0}, 1), (1, 10, {0}, 1), (3, 30, {0}, 2)", Inside);
+            Sql("INSERT INTO ReportPaymentSDByInspectorateSet (Inspectorate_Id, InspectorateCode, PaymentDate, PositionNumber, PaymentSum) VALUES (2, 20, {0}, 1, 5), (1, 10, {0}, 1, 3), (1, 10, {0}, 1, 4), (3, 30, {0}, 2, 1), (1, 10, {1}, 1, 9)", Inside, Outside);
             Sql("INSERT INTO ReportPaymentPayerSet (Inspectorate_Id, PaymentDate, PaymentGroup_Id, PersonType, RowType, PersonName, PersonAddress) VALUES (1, {0}, 5, 1, 1, 'А', 'Б'), (1, {0}, 5, 1, 1, 'А', 'А'), (1, {0}, 5, 2, 1, 'В', 'В')", Inside);
             Sql("INSERT INTO ReportPaymentKBKSet (Inspectorate_Id, PaymentDate, PaymentGroup_Id, RowType, Name) VALUES (1, {0}, 5, 1, 'Б'), (1, {0}, 5, 0, 'В'), (1, {0}, 6, 0, 'А')", Inside);
 
@@ -103,8 +106,10 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Assert.Equal("Б", string.Concat(dao.ReportPaymentNV(1, Begin, End).Select(x => x.PersonName)));
             Assert.Equal(new long?[] { 10, 20 }, dao.ReportPaymentGPU(Begin, End, 5).Select(x => x.InspectorateCodeForOrder));
             Assert.Equal(new int?[] { 1, 2 }, dao.ReportPaymentNVU(Begin, End).Select(x => x.PositionNumber));
-            Assert.Equal(new int?[] { 1, 2, 3 }, dao.ReportPaymentSD(1, Begin, End).Select(x => x.PositionNumber));
-            Assert.Equal(new long?[] { 10, 20 }, dao.ReportPaymentSDByInspectorate(null, Begin, End, 1).Select(x => x.InspectorateCode));
+            Assert.Equal(new[] { "1 Свод СБ 0", "2 Свод ГП 150", "3 Свод Ш 0" }, dao.ReportPaymentSD(1, Begin, End).Select(x => x.PositionNumber + " " + x.Code + " " + x.PeriodPaymentSum.Value.ToString("0")));
+            Assert.Equal(157m, dao.ReportPaymentSD(null, Begin, End)[1].PeriodPaymentSum);
+            Assert.Equal(new[] { "10:7", "20:5" }, dao.ReportPaymentSDByInspectorate(null, Begin, End, 1).Select(x => x.InspectorateCode + ":" + x.PeriodPaymentSum.Value.ToString("0")));
+            Assert.Equal(7m, dao.ReportPaymentSDByInspectorate(1, Begin, End, 1).Single().PeriodPaymentSum);
             Assert.Equal("АА АБ", string.Join(" ", dao.ReportPaymentPayer(1, Begin, End, 5, 1).Select(x => x.PersonName + x.PersonAddress)));
             Assert.Equal("ВБ", string.Concat(dao.ReportPaymentKBK(null, Begin, End, 5).Select(x => x.Name)));
         }
