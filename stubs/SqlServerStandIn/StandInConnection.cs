@@ -1,8 +1,9 @@
-// SQL Server stand-in: a connection and transaction that wrap SQLite's.
+// SQL Server stand-in: a connection and transaction that wrap SQLite's; LIKE ignores the case of every letter, as SQL Server's collation does.
 using System;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace SqlServerStandIn
@@ -17,6 +18,8 @@ namespace SqlServerStandIn
             Inner.StateChange += (sender, e) => OnStateChange(e);
             Inner.CreateFunction("MONTH", (string date) => date == null ? (int?)null : Date(date).Month);
             Inner.CreateFunction("YEAR", (string date) => date == null ? (int?)null : Date(date).Year);
+            Inner.CreateFunction("like", (string pattern, string text) => pattern == null || text == null ? (bool?)null
+                : Regex.IsMatch(text, "^" + Regex.Escape(pattern).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline));
         }
 
         private static DateTime Date(string text)

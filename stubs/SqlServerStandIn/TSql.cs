@@ -25,6 +25,8 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"\bscope_identity\(\)", "last_insert_rowid()", Options);
             sql = Regex.Replace(sql, @"@@ROWCOUNT", "changes()", Options);
             sql = Regex.Replace(sql, @"(?<![\w\]'])N'", "'");
+            // T-SQL joins strings with +, SQLite with ||: a + beside a string literal (literals themselves are skipped)
+            sql = Regex.Replace(sql, @"'[^']*'|(?<='\s*)\+|\+(?=\s*')", m => m.Value == "+" ? "||" : m.Value);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", Options);
             sql = Regex.Replace(sql, @"\bTRUNCATE\s+TABLE\b", "DELETE FROM", Options);
             sql = Regex.Replace(sql, @"(<=|>=|<|>)\s*'(\d{8})( \d\d:\d\d:\d\d(\.\d{1,3})?)?'", m =>

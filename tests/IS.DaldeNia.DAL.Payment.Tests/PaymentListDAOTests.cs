@@ -83,6 +83,7 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             var dao = new AllPersonViewNewDAO(new UnitOfWork(false));
 
             Assert.Equal(100, dao.GetList(new AllPersonQueryParam { Name = " Иван " }).Single().Number);
+            Assert.Equal(100, dao.GetList(new AllPersonQueryParam { Name = "иван" }).Single().Number);
             Assert.Equal(200, dao.GetList(new AllPersonQueryParam { Name = "О'Нил" }).Single().Number);
             Assert.Equal(3, dao.GetList(new AllPersonQueryParam()).Count);
             Assert.Equal(100, dao.GetList(new AllPersonQueryParam { OnlyWithPayments = true, InspectorateId = first.Id }).Single().Number);
