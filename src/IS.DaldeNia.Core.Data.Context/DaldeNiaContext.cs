@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.Core.Data;
@@ -42,7 +43,7 @@ namespace IS.DaldeNia.Core.Data.Context
             modelBuilder.Entity<Region>();
             modelBuilder.Entity<Inspector>();
             modelBuilder.Entity<BIC>();
-            modelBuilder.Entity<RegionOption>();
+            modelBuilder.Entity<RegionOption>().Property(x => x.Id).HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
             modelBuilder.Entity<ClaimCheck>();
         }
     }

@@ -76,7 +76,8 @@ CREATE TABLE dbo.PaymentDocumentSet (
     Inspectorate_Id bigint NULL REFERENCES dbo.InspectorateSet (Id),
     PaymentDocumentType_Id bigint NULL REFERENCES dbo.PaymentDocumentTypeSet (Id),
     Inspector_Id bigint NULL REFERENCES dbo.InspectorSet (Id),
-    DatePresentation datetime2 NULL
+    DatePresentation datetime2 NULL,
+    IsClosed bit NULL
 )
 GO
 CREATE TABLE dbo.PaymentDocumentSet_KnownPayment (
@@ -127,10 +128,13 @@ CREATE TABLE dbo.BICSet (
     Name nvarchar(255) NULL
 )
 GO
+-- Region options have fixed ids; 160: the online client sees a person's residue in every inspectorate ("1")
 CREATE TABLE dbo.RegionOptionSet (
-    Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Id bigint NOT NULL PRIMARY KEY,
     ValueData nvarchar(255) NULL
 )
+GO
+INSERT INTO dbo.RegionOptionSet (Id, ValueData) VALUES (160, N'0')
 GO
 CREATE TABLE dbo.ClaimCheckSet (
     Id bigint IDENTITY(1,1) NOT NULL PRIMARY KEY,
@@ -171,10 +175,10 @@ FROM dbo.PaidActionSet pa
 LEFT JOIN dbo.PaidActionTypeSet pat ON pat.Id = pa.PaidActionType_Id
 LEFT JOIN dbo.OperationSet o ON o.Id = pa.Operation_Id
 GO
--- The person's payment documents: residue after their payments, known (1) or unknown (0), group and KBK
+-- The person's payment documents: residue after their payments, known (1) or unknown (0), group and KBK, closed
 CREATE FUNCTION dbo.fnGetPaymentByPerson (@personNumber bigint)
 RETURNS TABLE AS RETURN (
-    SELECT pd.Id, pd.Number, pd.MoneySum, pd.Inspectorate_Id, pd.PaymentDate AS DatePay,
+    SELECT pd.Id, pd.Number, pd.MoneySum, pd.Inspectorate_Id, pd.PaymentDate AS DatePay, pd.IsClosed,
         pd.MoneySum - ISNULL((SELECT SUM(p.Price) FROM dbo.PaymentSet p WHERE p.PaymentDocument_Id = pd.Id), 0) AS Residue,
         CASE WHEN kp.Id IS NULL THEN 0 ELSE 1 END AS KnownOrUnknown,
         pg.Name AS typePayment, k.Code AS kbk, pg.Id AS TypePaymentId, o.Code AS Okato
@@ -191,7 +195,7 @@ GO
 -- Payers; with @onlyWithPayments those with a payment document (of the inspectorate when given)
 CREATE FUNCTION dbo.fnGetPayer (@onlyWithPayments bit, @inspectorateId bigint, @gisGmpVersion nvarchar(20))
 RETURNS TABLE AS RETURN (
-    SELECT pe.Id, pe.Fullname AS FullName, pe.Number
+    SELECT pe.Id, pe.Fullname AS FullName, pe.FullAddress AS Address, pe.Number
     FROM dbo.PersonSet pe
     WHERE @onlyWithPayments = 0 OR EXISTS (SELECT 1 FROM dbo.PaymentDocumentSet pd
         WHERE pd.Person_Id = pe.Id AND (@inspectorateId IS NULL OR pd.Inspectorate_Id = @inspectorateId))
