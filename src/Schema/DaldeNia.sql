@@ -236,7 +236,8 @@ CREATE FUNCTION dbo.fnReportOperation (@inspectorateId bigint, @beginDate dateti
 RETURNS TABLE AS RETURN (
     SELECT p.GroupNumber, p.RowNumber, ISNULL(SUM(r.OperationCount), 0) AS OperationCount, ISNULL(SUM(r.OperationSum), 0) AS OperationSum,
         ISNULL(SUM(r.Penalty), 0) AS Penalty, ISNULL(SUM(r.Tax), 0) AS Tax, ISNULL(SUM(r.GosTax), 0) AS GosTax
-    FROM dbo.ReportOperationPositionSet p
+    FROM (SELECT GroupNumber, RowNumber FROM dbo.ReportOperationPositionSet
+        UNION SELECT GroupNumber, RowNumber FROM dbo.ReportOperationSet) p
     LEFT JOIN dbo.ReportOperationSet r ON r.GroupNumber = p.GroupNumber AND r.RowNumber = p.RowNumber
         AND (@inspectorateId IS NULL OR r.Inspectorate_Id = @inspectorateId) AND r.OperationDate BETWEEN @beginDate AND @endDate
         AND (@personType IS NULL OR r.PersonType = @personType)

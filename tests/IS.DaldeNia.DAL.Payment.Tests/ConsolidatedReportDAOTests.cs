@@ -181,6 +181,7 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Row("GetConsolidationReportCompareYearsSet", a.Id, ThisYear, "TotalCount, CheckupCount, TotalCount36", 10, 3, 1);
             Row("GetConsolidationReportCompareYearsSet", a.Id, LastYear, "TotalCount, CheckupCount", 4, 5);
             Rows.ExecuteQuery<int>("INSERT INTO ReportOperationSet (Inspectorate_Id, OperationDate, GroupNumber, RowNumber, OperationCount, OperationSum, Tax) VALUES ({0}, {1}, 1, 1, 2, 100, 10), ({0}, {1}, 4, 1, 2, 900, 90), ({0}, {1}, 11, 1, 6, 0, 0), ({0}, {2}, 1, 1, 1, 40, 4)", a.Id, ThisYear, LastYear);
+            Rows.ExecuteQuery<int>("INSERT INTO ReportOperationSet (Inspectorate_Id, OperationDate, GroupNumber, RowNumber, OperationCount, OperationSum, Penalty, Tax) VALUES ({0}, {1}, 11, 7, 3, 10, 3, 1)", a.Id, ThisYear);
 
             var result = dao.GetConsolidationReportCompareYears(Begin, End, 89);
             Assert.Equal(2, result.GetLength(0));
@@ -188,8 +189,9 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Assert.Equal(new object[] { 1, "А", 4, 10, 6m }, new[] { result[0, 0], result[0, 1], result[0, 2], result[0, 3], result[0, 4] });
             Assert.Equal(-2m, result[0, 10]);
             Assert.Equal(40m, result[0, 11]);
-            Assert.Equal(100m, result[0, 12]);
-            Assert.Equal(6m, result[0, 16]);
+            Assert.Equal(110m, result[0, 12]);
+            Assert.Equal(7m, result[0, 16]);
+            Assert.Equal(0m, result[0, 21]);
             Assert.Equal(6, result[0, 24]);
             Assert.Equal(1, result[0, 30]);
             Assert.Equal(0, result[1, 3]);
