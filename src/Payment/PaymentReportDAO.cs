@@ -14,8 +14,8 @@ namespace IS.DaldeNia.DAL.Payment
             beginDate = DateHelper.StartOfDay(beginDate);
             endDate = DateHelper.EndOfDay(endDate);
             
-            beginDate.AddYears(-1);
-            endDate.AddYears(-1);
+            beginDate = beginDate.AddYears(-1);
+            endDate = endDate.AddYears(-1);
 
             List<Core.Data.ReportConsolidatedKHMAOView> itemList = new List<Core.Data.ReportConsolidatedKHMAOView>();
             

@@ -135,12 +135,12 @@ namespace IS.DaldeNia.DAL.Payment.Tests
         [Fact]
         public void ConsolidatedKhmaoPhysicalAndJuridicalApartAndTotals()
         {
-            Row("ReportMediumOperationKHMAOSet", a.Id, ThisYear, "IsPhysical, RegistrationCount, CertificateTotalCount, FineSum", true, 4, 2, 10m);
-            Row("ReportMediumOperationKHMAOSet", a.Id, ThisYear, "IsPhysical, RegistrationCount, CertificateTotalCount, FineSum", false, 1, 3, 5m);
-            Row("ReportMediumKHMAOGetTransitSet", a.Id, ThisYear, "IsPhysical", true);
-            Row("ReportMediumKHMAOGetTransitSet", a.Id, ThisYear, "IsPhysical", true);
-            Row("ReportMediumKHMAOGetTransitSet", a.Id, ThisYear, "IsPhysical", false);
-            Row("ReportMediumKHMAOTaxiLicenseReturnedSet", a.Id, ThisYear, "Inspectorate_Id", a.Id);
+            Row("ReportMediumOperationKHMAOSet", a.Id, LastYear, "IsPhysical, RegistrationCount, CertificateTotalCount, FineSum", true, 4, 2, 10m);
+            Row("ReportMediumOperationKHMAOSet", a.Id, LastYear, "IsPhysical, RegistrationCount, CertificateTotalCount, FineSum", false, 1, 3, 5m);
+            Row("ReportMediumKHMAOGetTransitSet", a.Id, LastYear, "IsPhysical", true);
+            Row("ReportMediumKHMAOGetTransitSet", a.Id, LastYear, "IsPhysical", true);
+            Row("ReportMediumKHMAOGetTransitSet", a.Id, LastYear, "IsPhysical", false);
+            Row("ReportMediumKHMAOTaxiLicenseReturnedSet", a.Id, LastYear, "Inspectorate_Id", a.Id);
 
             var rows = dao.ReportConsolidatedKHMAO(null, Begin, End, 89);
             Assert.Equal(new[] { "А", "Б", "Все" }, rows.Select(x => x.InspectorateName));
@@ -225,10 +225,10 @@ namespace IS.DaldeNia.DAL.Payment.Tests
         [Fact]
         public void AnalyticsOfAccountingCertificatesCheckupsAndRegistrations()
         {
-            Row("ReportMediumCarByOwnerGroupSet", a.Id, ThisYear, "CarsPhysicalCount", 3);
-            Row("ReportMediumOperationSet", a.Id, ThisYear, "CertificateCount, CertificateChangeCount", 2, 1);
-            Row("ReportMediumCarRegistrationNewOldSet", a.Id, ThisYear, "RegistrationNewCount", 4);
-            Row("ReportMediumKCHSet", a.Id, ThisYear, "CheckupDoneCount", 5);
+            Row("ReportMediumCarByOwnerGroupSet", a.Id, LastYear, "CarsPhysicalCount", 3);
+            Row("ReportMediumOperationSet", a.Id, LastYear, "CertificateCount, CertificateChangeCount", 2, 1);
+            Row("ReportMediumCarRegistrationNewOldSet", a.Id, LastYear, "RegistrationNewCount", 4);
+            Row("ReportMediumKCHSet", a.Id, LastYear, "CheckupDoneCount", 5);
 
             var accounting = dao.AccountingAndCertificatesForAnalytics(null, Begin, End);
             Assert.Equal(new[] { "А", "Б", "В" }, accounting.Select(x => x.InspectorateName));

@@ -164,8 +164,8 @@ namespace IS.DaldeNia.DAL.Payment
             // преобразуем дату начала и конца
             beginDate = DateHelper.StartOfDay(beginDate);
             endDate = DateHelper.EndOfDay(endDate);
-            beginDate.AddYears(-1);
-            endDate.AddYears(-1);
+            beginDate = beginDate.AddYears(-1);
+            endDate = endDate.AddYears(-1);
 
             var result = new List<ReportMediumView>();
             var inspectoratesList = new List<Inspectorate>();
@@ -229,8 +229,8 @@ namespace IS.DaldeNia.DAL.Payment
             // преобразуем дату начала и конца
             beginDate = DateHelper.StartOfDay(beginDate);
             endDate = DateHelper.EndOfDay(endDate);
-            beginDate.AddYears(-1);
-            endDate.AddYears(-1);
+            beginDate = beginDate.AddYears(-1);
+            endDate = endDate.AddYears(-1);
 
             var result = new List<ReportMediumView>();
             var inspectoratesList = new List<Inspectorate>();
