@@ -121,7 +121,7 @@ namespace IS.DaldeNia.DAL.Payment
 
         public bool IsExistPaymentDocumnetOnGISGMPId(string gisgmpId)
         {
-            if (DbSet.SingleOrDefault(x => x.GISGMPPaymentId == gisgmpId) != null)
+            if (DbSet.FirstOrDefault(x => x.GISGMPPaymentId == gisgmpId) != null)
             {
                 return true;
             }

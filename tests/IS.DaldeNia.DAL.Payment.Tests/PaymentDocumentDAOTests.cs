@@ -118,6 +118,8 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             Assert.Equal(1, byUin.CountPaymentsByGisGmpPaymentId("UIN-1"));
             Assert.Equal(known.Id, byUin.PaymentsByGisGmpPaymentId("UIN-1").Id);
             Assert.True(dao.IsExistPaymentDocumnetOnGISGMPId("UIN-2"));
+            Add(new KnownPayment { Number = "П-3", Person = other, Inspectorate = second, GISGMPPaymentId = "UIN-2" });
+            Assert.True(dao.IsExistPaymentDocumnetOnGISGMPId("UIN-2"));
             Assert.False(dao.IsExistPaymentDocumnetOnGISGMPId("UIN-3"));
             var onOperation = dao.GetOnOperation(77).Single();
             Assert.Equal(500m, onOperation.MoneySum);
