@@ -158,6 +158,9 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             var dao = new PaidActionViewDAO(new UnitOfWork(false));
 
             Assert.StartsWith("Регистрация трактора,", dao.GetAction(new Payment { Id = tractorPayment.Id }));
+            var unitOfWork = new UnitOfWork(false);
+            var unsaved = unitOfWork.DbSet<Payment>().Add(new Payment { Price = 1m, PaidAction = new PaidAction() });
+            Assert.Null(new PaidActionViewDAO(unitOfWork).GetAction(unsaved));
             var onDocument = dao.GetPaidActionViewOnDocument(march.Id);
             Assert.Equal(Ids(new[] { tractor.Id, trailer.Id }), Ids(onDocument.Select(x => x.Id)));
             Assert.All(onDocument, x => Assert.Equal(march.Id, x.PaymentDocument_Id));

@@ -67,7 +67,7 @@ namespace IS.DaldeNia.DAL.Payment
             if (payment.PaidAction != null)
             {
                 var pa = _unitOfWork.ExecuteQuery<PaidActionView>("Select * From vwPaidAction  where Id = {0} ", payment.PaidAction.Id).FirstOrDefault();
-                return string.Format("{0},{1}", pa.Name, pa.OperationDate);
+                return pa == null ? null : string.Format("{0},{1}", pa.Name, pa.OperationDate);
             }
             return null;
         }
