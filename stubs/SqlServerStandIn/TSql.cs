@@ -17,6 +17,9 @@ namespace SqlServerStandIn
         public static string Translate(string sql)
         {
             sql = ExpandFunctions(sql);
+            // SQLite takes an empty IN list, SQL Server refuses it
+            if (Regex.IsMatch(sql, @"\bIN\s*\(\s*\)", Options))
+                throw new SqliteException("Incorrect syntax near ')'.", 102);
             sql = Regex.Replace(sql, @"\[DaldeNia\]\.|\[dbo\]\.|\bdbo\.|(\bWITH\s*)?\(NOLOCK\)", "", Options);
             sql = Regex.Replace(sql, @"\bINSERT\s+\[", "INSERT INTO [", Options);
             sql = Regex.Replace(sql, @"\bDELETE\s+\[", "DELETE FROM [", Options);

@@ -111,6 +111,7 @@ namespace IS.DaldeNia.DAL.Payment.Tests
             var kbks = new List<string> { "18210807", " ", "18811630" };
             Assert.Equal(700m, dao.GetResidueOnPersonNumber(duty.Id, 100, kbks, first.Id));
             Assert.Equal(0m, dao.GetResidueOnPersonNumber(duty.Id, 100, new List<string>(), first.Id));
+            Assert.Equal(0m, dao.GetResidueOnPersonNumber(duty.Id, 100, new List<string> { " " }, first.Id));
             var option = new RegionOptionDAO(Rows).Get(160);
             option.ValueData = "1";
             Rows.SaveChanges();

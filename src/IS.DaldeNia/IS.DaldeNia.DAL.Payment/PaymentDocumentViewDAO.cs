@@ -114,7 +114,7 @@ namespace IS.DaldeNia.DAL.Payment
         /// <returns></returns>
         public decimal GetResidueOnPersonNumber(long typePaymentId, long personNumber, List<string> KBKList, long inspectorate_Id)
         {
-            if (KBKList.Count > 0)
+            if (KBKList.Any(x => !string.IsNullOrWhiteSpace(x)))
             {
                 string _kbkString = string.Empty;
                 List<object> parameters = new List<object> { personNumber, typePaymentId };
