@@ -74,6 +74,10 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 return "'" + ((DateTime)value).ToString("yyyyMMdd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
             if (value is bool)
                 return (bool)value ? "1" : "0";
+            if (value is Guid)
+                return "'" + value + "'";
+            if (value is Enum)
+                value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()), CultureInfo.InvariantCulture);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
