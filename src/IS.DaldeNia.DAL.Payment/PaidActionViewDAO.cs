@@ -35,9 +35,9 @@ namespace IS.DaldeNia.DAL.Payment
             {
                 if (p.Price != p.SumPayment)
                 {
-                    var tmp = paidActionView.Where(x => x.Id == p.Id);
+                    var withSameId = paidActionView.Where(x => x.Id == p.Id);
  
-                    if (tmp.Count() > 1)
+                    if (withSameId.Count() > 1)
                     {
                         throw new InvalidOperationException(
                             String.Format(
@@ -45,7 +45,7 @@ namespace IS.DaldeNia.DAL.Payment
                                 "Необходимо удалить повторяющиеся записи.", p.Id));
                     }
  
-                    var _paidActionView = tmp.Single(x => x.Id == p.Id);
+                    var _paidActionView = withSameId.Single(x => x.Id == p.Id);
                     _paidActionView.Residue = p.Price - p.SumPayment;
                     result.Add(_paidActionView);
                 }

@@ -42,38 +42,38 @@ namespace IS.DaldeNia.DAL.Payment
                 result[i, 10] = Convert.ToDecimal(result[i, 9]) - Convert.ToDecimal(result[i, 8]);
 
                 var reportLastYear = ReportOperationConsolidated(inspectorate.Id, begindateLastYear, enddateLastYear);
-                var reportyCurrent = ReportOperationConsolidated(inspectorate.Id, beginDate, endDate);
+                var reportCurrent = ReportOperationConsolidated(inspectorate.Id, beginDate, endDate);
                 result[i, 11] = reportLastYear.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8) 
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.OperationSum);
-                result[i, 12] = reportyCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
+                result[i, 12] = reportCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.OperationSum);
                 result[i, 13] = Convert.ToDecimal(result[i, 12]) - Convert.ToDecimal(result[i, 11]);
                 result[i, 14] = reportLastYear.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.Tax);
-                result[i, 15] = reportyCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
+                result[i, 15] = reportCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.Tax);
                 result[i, 16] = Convert.ToDecimal(result[i, 15]) - Convert.ToDecimal(result[i, 14]);
                 result[i, 17] = reportLastYear.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.GosTax);
-                result[i, 18] = reportyCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
+                result[i, 18] = reportCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)).Sum(x => x.GosTax);
                 result[i, 19] = Convert.ToDecimal(result[i, 18]) - Convert.ToDecimal(result[i, 17]);
                 result[i, 20] = reportLastYear.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8 || x.GroupNumber == 11)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8) 
                                                     || x.GroupNumber == 11 && (x.RowNumber == 1 || x.RowNumber == 2 || x.RowNumber == 3 || x.RowNumber == 4 || x.RowNumber == 5 || x.RowNumber == 21)).Sum(x => x.Penalty);
-                result[i, 21] = reportyCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8 || x.GroupNumber == 11)
+                result[i, 21] = reportCurrent.Where(x => x.RowNumber != 0 && !(x.GroupNumber == 4 || x.GroupNumber == 8 || x.GroupNumber == 11)
                                                     || x.RowNumber == 0 && (x.GroupNumber == 4 || x.GroupNumber == 8)
                                                     || x.GroupNumber == 11 && (x.RowNumber == 1 || x.RowNumber == 2 || x.RowNumber == 3 || x.RowNumber == 4 || x.RowNumber == 5 || x.RowNumber == 21)).Sum(x => x.Penalty);
                 result[i, 22] = Convert.ToDecimal(result[i, 21]) - Convert.ToDecimal(result[i, 20]);
                 result[i, 23] = reportLastYear.Where(x => x.GroupNumber == 11 && (x.RowNumber == 1 || x.RowNumber == 2 || x.RowNumber == 3 || x.RowNumber == 4 || x.RowNumber == 5 || x.RowNumber == 21)).Sum(x => x.OperationCount);
-                result[i, 24] = reportyCurrent.Where(x => x.GroupNumber == 11 && (x.RowNumber == 1 || x.RowNumber == 2 || x.RowNumber == 3 || x.RowNumber == 4 || x.RowNumber == 5 || x.RowNumber == 21)).Sum(x => x.OperationCount);
+                result[i, 24] = reportCurrent.Where(x => x.GroupNumber == 11 && (x.RowNumber == 1 || x.RowNumber == 2 || x.RowNumber == 3 || x.RowNumber == 4 || x.RowNumber == 5 || x.RowNumber == 21)).Sum(x => x.OperationCount);
                 result[i, 25] = Convert.ToDecimal(result[i, 24]) - Convert.ToDecimal(result[i, 23]);
                 result[i, 26] = reportLastYear.Where(x => x.GroupNumber == 6 && x.RowNumber == 1
                                                     || x.GroupNumber == 7 && x.RowNumber == 1
                                                     || x.GroupNumber == 6 && x.RowNumber == 2
                                                     || x.GroupNumber == 7 && x.RowNumber == 2
                                                     || x.GroupNumber == 8 && x.RowNumber == 0).Sum(x => x.OperationCount);
-                result[i, 27] = reportyCurrent.Where(x => x.GroupNumber == 6 && x.RowNumber == 1
+                result[i, 27] = reportCurrent.Where(x => x.GroupNumber == 6 && x.RowNumber == 1
                                                     || x.GroupNumber == 7 && x.RowNumber == 1
                                                     || x.GroupNumber == 6 && x.RowNumber == 2
                                                     || x.GroupNumber == 7 && x.RowNumber == 2

@@ -41,76 +41,76 @@ namespace IS.DaldeNia.DAL.Payment
                 });
             }
 
-            List<Core.Data.ReportConsolidatedKHMAOView> result = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
+            List<Core.Data.ReportConsolidatedKHMAOView> physicalOperations = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
                 "SELECT * FROM dbo.fnReportMediumOperationKHMAO ({0}, {1}, {2}, 1)", inspectorate_Id, beginDate, endDate).ToList();
-            List<Core.Data.ReportConsolidatedKHMAOView> result1 = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
+            List<Core.Data.ReportConsolidatedKHMAOView> juridicalOperations = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
                 "SELECT * FROM dbo.fnReportMediumOperationKHMAO ({0}, {1}, {2}, 0)", inspectorate_Id, beginDate, endDate).ToList();
-            List<Core.Data.ReportConsolidatedKHMAOView> result2 = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
+            List<Core.Data.ReportConsolidatedKHMAOView> physicalTransits = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
                 "SELECT Inspectorate_Id, Count(*) as DeregistrationWithTransitCount FROM dbo.fnReportMediumKHMAOGetTransit ({0}, {1}, {2}, 1) GROUP BY Inspectorate_id", inspectorate_Id, beginDate, endDate).ToList();
-            List<Core.Data.ReportConsolidatedKHMAOView> result3 = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
+            List<Core.Data.ReportConsolidatedKHMAOView> juridicalTransits = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
                 "SELECT Inspectorate_id, Count(*) as DeregistrationWithTransitCount FROM dbo.fnReportMediumKHMAOGetTransit ({0}, {1}, {2}, 0) GROUP BY Inspectorate_id", inspectorate_Id, beginDate, endDate).ToList();
-            List<Core.Data.ReportConsolidatedKHMAOView> result4 = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
+            List<Core.Data.ReportConsolidatedKHMAOView> taxiLicensesReturned = _unitOfWork.ExecuteQuery<Core.Data.ReportConsolidatedKHMAOView>(
                 "SELECT Inspectorate_Id, Count(*) as TaxiLicenseReturnedCount FROM dbo.fnReportMediumKHMAOTaxiLicenseReturned ({0}, {1}, {2}) GROUP BY Inspectorate_id", inspectorate_Id, beginDate, endDate).ToList();
 
             foreach (var p in itemList)
             {
-                var zob = result.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
-                var zob1 = result1.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
-                var zob2 = result2.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
-                var zob3 = result3.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
-                var zob4 = result4.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
+                var physical = physicalOperations.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
+                var juridical = juridicalOperations.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
+                var physicalTransit = physicalTransits.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
+                var juridicalTransit = juridicalTransits.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
+                var taxiLicenseReturned = taxiLicensesReturned.Where(x => x.Inspectorate_Id == p.Inspectorate_Id).FirstOrDefault() ?? new Core.Data.ReportConsolidatedKHMAOView();
 
-                p.RegistrationCountPh = zob.RegistrationCount;
-                p.DeregistrationCountPh = zob.DeregistrationCount;
-                p.DeregistrationWithTransitCountPh = zob2.DeregistrationWithTransitCount;
-                p.CheckupCountPh = zob.CheckupCount;
-                p.AdmissionTicketCountPh = zob.AdmissionTicketCount;
-                p.TempRegistrationCountPh = zob.TempRegistrationCount;
-                p.CertificateTotalCountPh = zob.CertificateTotalCount;
-                p.ProtocolCountPh = zob.ProtocolCount;
-                p.PrescriptionCountPh = zob.PrescriptionCount;
-                p.FineSumPh = zob.FineSum;
-                p.ProtocolATCountPh = zob.ProtocolATCount;
-                p.PrescriptionATCountPh = zob.PrescriptionATCount;
-                p.FineATSumPh = zob.FineATSum;
-                p.ProtocolTaxiCountPh = zob.ProtocolTaxiCount;
-                p.PrescriptionTaxiCountPh = zob.PrescriptionTaxiCount;
-                p.FineTaxiSumPh = zob.FineTaxiSum;
-                p.AttractionRegistrationCountPh = zob.AttractionRegistrationCount;
-                p.AttractionDeregistrationCountPh = zob.AttractionDeregistrationCount;
-                p.AttractionChangeCountPh = zob.AttractionChangeCount;
-                p.AdmissionTicketATCountPh = zob.AdmissionTicketATCount;
-                p.CheckupATCountPh = zob.CheckupATCount;
-                p.PsmToTradeOrgCountPh = zob.PsmToTradeOrgCount;
-                p.TaxiLicenseCountPh = zob.TaxiLicenseCount;
-                p.PsmDataChangeCountPh = zob.PsmDataChangeCount;
-                p.AggregateCertificateCountPh = zob.AggregateCertificateCount;
+                p.RegistrationCountPh = physical.RegistrationCount;
+                p.DeregistrationCountPh = physical.DeregistrationCount;
+                p.DeregistrationWithTransitCountPh = physicalTransit.DeregistrationWithTransitCount;
+                p.CheckupCountPh = physical.CheckupCount;
+                p.AdmissionTicketCountPh = physical.AdmissionTicketCount;
+                p.TempRegistrationCountPh = physical.TempRegistrationCount;
+                p.CertificateTotalCountPh = physical.CertificateTotalCount;
+                p.ProtocolCountPh = physical.ProtocolCount;
+                p.PrescriptionCountPh = physical.PrescriptionCount;
+                p.FineSumPh = physical.FineSum;
+                p.ProtocolATCountPh = physical.ProtocolATCount;
+                p.PrescriptionATCountPh = physical.PrescriptionATCount;
+                p.FineATSumPh = physical.FineATSum;
+                p.ProtocolTaxiCountPh = physical.ProtocolTaxiCount;
+                p.PrescriptionTaxiCountPh = physical.PrescriptionTaxiCount;
+                p.FineTaxiSumPh = physical.FineTaxiSum;
+                p.AttractionRegistrationCountPh = physical.AttractionRegistrationCount;
+                p.AttractionDeregistrationCountPh = physical.AttractionDeregistrationCount;
+                p.AttractionChangeCountPh = physical.AttractionChangeCount;
+                p.AdmissionTicketATCountPh = physical.AdmissionTicketATCount;
+                p.CheckupATCountPh = physical.CheckupATCount;
+                p.PsmToTradeOrgCountPh = physical.PsmToTradeOrgCount;
+                p.TaxiLicenseCountPh = physical.TaxiLicenseCount;
+                p.PsmDataChangeCountPh = physical.PsmDataChangeCount;
+                p.AggregateCertificateCountPh = physical.AggregateCertificateCount;
         
-                p.DeregistrationCountJr = zob1.DeregistrationCount;
-                p.RegistrationCountJr = zob1.RegistrationCount;
-                p.DeregistrationWithTransitCountJr = zob3.DeregistrationWithTransitCount;
-                p.CheckupCountJr = zob1.CheckupCount;
-                p.AdmissionTicketCountJr = zob1.AdmissionTicketCount;
-                p.TempRegistrationCountJr = zob1.TempRegistrationCount;
-                p.CertificateTotalCountJr = zob1.CertificateTotalCount;
-                p.ProtocolCountJr = zob1.ProtocolCount;
-                p.PrescriptionCountJr = zob1.PrescriptionCount;
-                p.FineSumJr = zob1.FineSum;
-                p.ProtocolATCountJr = zob1.ProtocolATCount;
-                p.PrescriptionATCountJr = zob1.PrescriptionATCount;
-                p.FineATSumJr = zob1.FineATSum;
-                p.ProtocolTaxiCountJr = zob1.ProtocolTaxiCount;
-                p.PrescriptionTaxiCountJr = zob1.PrescriptionTaxiCount;
-                p.FineTaxiSumJr = zob1.FineTaxiSum;
-                p.AttractionRegistrationCountJr = zob1.AttractionRegistrationCount;
-                p.AttractionDeregistrationCountJr = zob1.AttractionDeregistrationCount;
-                p.AttractionChangeCountJr = zob1.AttractionChangeCount;
-                p.AdmissionTicketATCountJr = zob1.AdmissionTicketATCount;
-                p.CheckupATCountJr = zob1.CheckupATCount;
-                p.PsmToTradeOrgCountJr = zob1.PsmToTradeOrgCount;
-                p.TaxiLicenseCountJr = zob1.TaxiLicenseCount;
-                p.PsmDataChangeCountJr = zob1.PsmDataChangeCount;
-                p.AggregateCertificateCountJr = zob1.AggregateCertificateCount;
+                p.DeregistrationCountJr = juridical.DeregistrationCount;
+                p.RegistrationCountJr = juridical.RegistrationCount;
+                p.DeregistrationWithTransitCountJr = juridicalTransit.DeregistrationWithTransitCount;
+                p.CheckupCountJr = juridical.CheckupCount;
+                p.AdmissionTicketCountJr = juridical.AdmissionTicketCount;
+                p.TempRegistrationCountJr = juridical.TempRegistrationCount;
+                p.CertificateTotalCountJr = juridical.CertificateTotalCount;
+                p.ProtocolCountJr = juridical.ProtocolCount;
+                p.PrescriptionCountJr = juridical.PrescriptionCount;
+                p.FineSumJr = juridical.FineSum;
+                p.ProtocolATCountJr = juridical.ProtocolATCount;
+                p.PrescriptionATCountJr = juridical.PrescriptionATCount;
+                p.FineATSumJr = juridical.FineATSum;
+                p.ProtocolTaxiCountJr = juridical.ProtocolTaxiCount;
+                p.PrescriptionTaxiCountJr = juridical.PrescriptionTaxiCount;
+                p.FineTaxiSumJr = juridical.FineTaxiSum;
+                p.AttractionRegistrationCountJr = juridical.AttractionRegistrationCount;
+                p.AttractionDeregistrationCountJr = juridical.AttractionDeregistrationCount;
+                p.AttractionChangeCountJr = juridical.AttractionChangeCount;
+                p.AdmissionTicketATCountJr = juridical.AdmissionTicketATCount;
+                p.CheckupATCountJr = juridical.CheckupATCount;
+                p.PsmToTradeOrgCountJr = juridical.PsmToTradeOrgCount;
+                p.TaxiLicenseCountJr = juridical.TaxiLicenseCount;
+                p.PsmDataChangeCountJr = juridical.PsmDataChangeCount;
+                p.AggregateCertificateCountJr = juridical.AggregateCertificateCount;
 
                 p.CertificateTotalCount = p.CertificateTotalCountPh + p.CertificateTotalCountJr;
                 p.ProtocolCount = p.ProtocolCountPh + p.ProtocolCountJr;
@@ -132,7 +132,7 @@ namespace IS.DaldeNia.DAL.Payment
                 p.PsmDataChangeCount = p.PsmDataChangeCountPh + p.PsmDataChangeCountJr;
                 p.AggregateCertificateCount = p.AggregateCertificateCountPh + p.AggregateCertificateCountJr;
 
-                p.TaxiLicenseReturnedCount = zob4.TaxiLicenseReturnedCount;
+                p.TaxiLicenseReturnedCount = taxiLicenseReturned.TaxiLicenseReturnedCount;
             }
 
             return itemList;

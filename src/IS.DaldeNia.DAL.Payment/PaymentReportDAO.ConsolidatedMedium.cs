@@ -14,7 +14,7 @@ namespace IS.DaldeNia.DAL.Payment
         public List<ReportMediumView> ReportConsolidatedMedium(long? inspectorate_Id, DateTime beginDate, DateTime endDate,
             string functionName = "fnReportMediumCarRegistrationNewOld", byte? regionCode = null)
         {
-            var _InspectorateDAO = new InspectorateDAO(new UnitOfWork(autoCommit: false));
+            var inspectorateDAO = new InspectorateDAO(new UnitOfWork(autoCommit: false));
             beginDate = beginDate.StartOfDay();
             endDate = endDate.EndOfDay();
             var lastYearBeginDate = beginDate.AddYears(-1);
@@ -24,11 +24,11 @@ namespace IS.DaldeNia.DAL.Payment
             var inspectorateList = new List<Inspectorate>();
             if (!inspectorate_Id.HasValue)
             {
-                inspectorateList = _InspectorateDAO.GetAllWithoutZeroInspectorate(regionCode: regionCode);
+                inspectorateList = inspectorateDAO.GetAllWithoutZeroInspectorate(regionCode: regionCode);
             }
             else
             {
-                inspectorateList.Add(_InspectorateDAO.GetById(inspectorate_Id.Value));
+                inspectorateList.Add(inspectorateDAO.GetById(inspectorate_Id.Value));
             }
             foreach (var o in inspectorateList)
             {

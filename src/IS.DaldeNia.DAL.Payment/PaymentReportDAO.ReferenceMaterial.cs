@@ -30,11 +30,11 @@ namespace IS.DaldeNia.DAL.Payment
                                GostaxPlan = item.GostaxPlan
                            });
             }
-            var data = _unitOfWork.ExecuteQuery<ReferenceMaterialView>(
+            var carsByOwnerGroupResult = _unitOfWork.ExecuteQuery<ReferenceMaterialView>(
                     "SELECT * FROM dbo.fnReportMediumCarByOwnerGroup ({0}, {1}, {2})",
                     null, beginDate, endDate).ToList();
 
-            var lastYeardata = _unitOfWork.ExecuteQuery<ReferenceMaterialView>(
+            var lastYearCarsByOwnerGroupResult = _unitOfWork.ExecuteQuery<ReferenceMaterialView>(
                                   "SELECT * FROM dbo.fnReportMediumCarByOwnerGroup ({0}, {1}, {2})",
                                   null, lastYearBeginDate, lastYearEndDate).ToList();
 
@@ -118,8 +118,8 @@ namespace IS.DaldeNia.DAL.Payment
             foreach (var item in result)
             {
                 
-                var temp = data.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
-                var tempLastYear = lastYeardata.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
+                var carsByOwnerGroupResultItem = carsByOwnerGroupResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
+                var lastYearCarsByOwnerGroupResultItem = lastYearCarsByOwnerGroupResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
                 var physicalLegalResultItem = physicalLegalResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
                 var lastYearPhysicalLegalResultItem = lastYearPhysicalLegalResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
                 
@@ -143,13 +143,13 @@ namespace IS.DaldeNia.DAL.Payment
                 var workOnLineResultItem = workOnLineResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
                 var lastYearWorkOnLineItem = lastYearWorkOnLineResult.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReferenceMaterialView();
 
-                item.CarsApkCount = temp.CarsApkCount ?? 0;
-                item.CarsJuridicalCount = temp.CarsJuridicalCount ?? 0;
-                item.CarsPhysicalCount = temp.CarsPhysicalCount ?? 0;
+                item.CarsApkCount = carsByOwnerGroupResultItem.CarsApkCount ?? 0;
+                item.CarsJuridicalCount = carsByOwnerGroupResultItem.CarsJuridicalCount ?? 0;
+                item.CarsPhysicalCount = carsByOwnerGroupResultItem.CarsPhysicalCount ?? 0;
 
-                item.CarsLastYearApkCount = tempLastYear.CarsApkCount ?? 0;
-                item.CarsLastYearJuridicalCount = tempLastYear.CarsJuridicalCount ?? 0;
-                item.CarsLastYearPhysicalCount = tempLastYear.CarsPhysicalCount ?? 0;
+                item.CarsLastYearApkCount = lastYearCarsByOwnerGroupResultItem.CarsApkCount ?? 0;
+                item.CarsLastYearJuridicalCount = lastYearCarsByOwnerGroupResultItem.CarsJuridicalCount ?? 0;
+                item.CarsLastYearPhysicalCount = lastYearCarsByOwnerGroupResultItem.CarsPhysicalCount ?? 0;
 
                 item.PhysicalCount = physicalLegalResultItem.PhysicalCount ?? 0;
                 item.JuridicalCount = physicalLegalResultItem.JuridicalCount ?? 0;

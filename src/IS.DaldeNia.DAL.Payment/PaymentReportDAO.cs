@@ -91,12 +91,12 @@ namespace IS.DaldeNia.DAL.Payment
 			beginDate = DateHelper.StartOfDay(beginDate);
 			endDate = DateHelper.EndOfDay(endDate);
 
-			var carsCounttListShort = _unitOfWork.ExecuteQuery<CheckupConsolidationReportShortView>(
+			var carsCountListShort = _unitOfWork.ExecuteQuery<CheckupConsolidationReportShortView>(
 				"SELECT * FROM dbo.fnKCH1ForShortReport ({0},{1}, {2})", inspectorate_Id, beginDate, endDate).ToList();
 
             foreach (var carsCount in GetConsolidatedReportAnalisationCar(beginDate, endDate, regionCode))
             {
-                var item = carsCounttListShort.SingleOrDefault(x => x.Id == carsCount.Id);
+                var item = carsCountListShort.SingleOrDefault(x => x.Id == carsCount.Id);
                 if(item!=null)
                 {
                     item.RegistrationCount = carsCount.RegistrationCount;
@@ -106,13 +106,13 @@ namespace IS.DaldeNia.DAL.Payment
                 }
             }
 
-			var dateCountStatusAtsh = _unitOfWork.ExecuteQuery<CheckupConsolidationReportShortView>(
+			var leasingCounts = _unitOfWork.ExecuteQuery<CheckupConsolidationReportShortView>(
 					"SELECT  Inspectorate_Id AS Id,COUNT(*) AS LeasingCount FROM vwLeasing WHERE OperationDate BETWEEN {0} AND {1} AND ({2} IS NULL OR Inspectorate_Id = {2})GROUP BY Inspectorate_Id",
 					beginDate, endDate, inspectorate_Id).ToList();
 
-			foreach (var item in dateCountStatusAtsh)
+			foreach (var item in leasingCounts)
 			{
-				CheckupConsolidationReportShortView checkupConsolidationReportShortView = carsCounttListShort.SingleOrDefault(x => x.Id == item.Id);
+				CheckupConsolidationReportShortView checkupConsolidationReportShortView = carsCountListShort.SingleOrDefault(x => x.Id == item.Id);
 				if (checkupConsolidationReportShortView != null)
 				{
 					checkupConsolidationReportShortView.LeasingCount = item.LeasingCount;
@@ -120,7 +120,7 @@ namespace IS.DaldeNia.DAL.Payment
 			}
 
 			//!!!Нашел именно такой способ, потому как иначе медленно работало
-			foreach (var item in carsCounttListShort)
+			foreach (var item in carsCountListShort)
 			{
 				long? inspectorate = item.Id;
 				DateTime bD = beginDate;
@@ -147,7 +147,7 @@ namespace IS.DaldeNia.DAL.Payment
 				}
 			}
 			
-			return carsCounttListShort;
+			return carsCountListShort;
 		}
 
         /// <summary>
@@ -201,15 +201,15 @@ namespace IS.DaldeNia.DAL.Payment
 
 			foreach (var item in result)
 			{
-				var sD = resultCarsQuantity.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
-				var aD = resultCertificates.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
+				var carsQuantity = resultCarsQuantity.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
+				var certificates = resultCertificates.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
 
-                item.CarsApkCount = sD.CarsApkCount.GetValueOrDefault();
-                item.CarsJuridicalCount = sD.CarsJuridicalCount.GetValueOrDefault();
-                item.CarsPhysicalCount = sD.CarsPhysicalCount.GetValueOrDefault();
+                item.CarsApkCount = carsQuantity.CarsApkCount.GetValueOrDefault();
+                item.CarsJuridicalCount = carsQuantity.CarsJuridicalCount.GetValueOrDefault();
+                item.CarsPhysicalCount = carsQuantity.CarsPhysicalCount.GetValueOrDefault();
 
-                item.CertificateCount = aD.CertificateCount.GetValueOrDefault();
-                item.CertificateChangeCount = aD.CertificateChangeCount.GetValueOrDefault();
+                item.CertificateCount = certificates.CertificateCount.GetValueOrDefault();
+                item.CertificateChangeCount = certificates.CertificateChangeCount.GetValueOrDefault();
 			}
 
             return result;           
@@ -265,13 +265,13 @@ namespace IS.DaldeNia.DAL.Payment
 
 			foreach (var item in result)
 			{
-				var sD = resultCarsQuantity.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
-				var aD = resultCheckup.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
+				var carsQuantity = resultCarsQuantity.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
+				var checkup = resultCheckup.Where(x => x.Inspectorate_Id == item.Inspectorate_Id).FirstOrDefault() ?? new ReportMediumView();
 
-                item.RegistrationNewCount = sD.RegistrationNewCount.GetValueOrDefault();
-                item.RegistrationOldCount = sD.RegistrationOldCount.GetValueOrDefault();
-                item.CheckupShownCount = aD.CheckupShownCount.GetValueOrDefault();
-                item.CheckupDoneCount = aD.CheckupDoneCount.GetValueOrDefault();
+                item.RegistrationNewCount = carsQuantity.RegistrationNewCount.GetValueOrDefault();
+                item.RegistrationOldCount = carsQuantity.RegistrationOldCount.GetValueOrDefault();
+                item.CheckupShownCount = checkup.CheckupShownCount.GetValueOrDefault();
+                item.CheckupDoneCount = checkup.CheckupDoneCount.GetValueOrDefault();
 			}
 
             return result;
