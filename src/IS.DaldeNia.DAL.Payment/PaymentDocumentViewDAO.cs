@@ -58,7 +58,7 @@ namespace IS.DaldeNia.DAL.Payment
         /// <returns></returns>
         public AllPersonView GetAllPersonView(long id, string GisGmpVersion = "2.0.1")
         {
-            return (AllPersonView)_unitOfWork.ExecuteQuery<AllPersonView>("SELECT * FROM [fnGetPayer](0,NULL,{1}) WHERE Id={0}", new[] { (object)id, GisGmpVersion }).Single();
+            return _unitOfWork.ExecuteQuery<AllPersonView>("SELECT * FROM [fnGetPayer](0,NULL,{1}) WHERE Id={0}", id, GisGmpVersion).Single();
         }
 
         /// <summary>
@@ -69,8 +69,7 @@ namespace IS.DaldeNia.DAL.Payment
         /// <returns></returns>
         public List<RemainseOnPersonView> GetAllRemiense(long personNumber, List<PaidAction> paidActionList) {
             
-            List<RemainseOnPersonView> result = new List<RemainseOnPersonView>();
-            result = _unitOfWork.ExecuteQuery<RemainseOnPersonView>(@"SELECT ISNULL(Sum(Residue), 0) AS Remiense, f.typePayment AS PaymentGroup, kbk AS KBK, TypePaymentId As PaymentGroup_Id
+            List<RemainseOnPersonView> result = _unitOfWork.ExecuteQuery<RemainseOnPersonView>(@"SELECT ISNULL(Sum(Residue), 0) AS Remiense, f.typePayment AS PaymentGroup, kbk AS KBK, TypePaymentId As PaymentGroup_Id
                                                                     FROM fnGetPaymentByPerson({0}) f
                                                                     WHERE f.typePayment IS NOT NULL AND Inspectorate_Id = {1}
                                                                     GROUP BY f.typePayment, kbk, TypePaymentId", personNumber, Current.Inspectorate_Id).ToList();
@@ -85,14 +84,13 @@ namespace IS.DaldeNia.DAL.Payment
 
         public List<RemainseOnPersonView> GetAllRemienseWithPaging(long personNumber, long InspectorateId, List<PaidAction> paidActionList, int start, int limit, string search, string sort, out int count)
         {
-            List<RemainseOnPersonView> result = new List<RemainseOnPersonView>();
             String selCountQuery = @"SELECT * FROM(SELECT ISNULL(Sum(Residue), 0) AS Remiense, f.typePayment AS PaymentGroup, kbk AS KBK, TypePaymentId As PaymentGroup_Id
                             FROM fnGetPaymentByPerson({0}) f
                             WHERE f.typePayment IS NOT NULL AND Inspectorate_Id = {1} GROUP BY f.typePayment, kbk, TypePaymentId) tt WHERE 1 = 1" + search;
 
              count = _unitOfWork.ExecuteQuery<int>("SELECT COUNT(*) FROM (" + selCountQuery + ") t", personNumber, InspectorateId).First();
             
-            result = _unitOfWork.ExecuteQuery<RemainseOnPersonView>(GetPagingForRemiense(selCountQuery, start, limit, sort), personNumber, InspectorateId).ToList();
+            List<RemainseOnPersonView> result = _unitOfWork.ExecuteQuery<RemainseOnPersonView>(GetPagingForRemiense(selCountQuery, start, limit, sort), personNumber, InspectorateId).ToList();
 
             foreach (RemainseOnPersonView item in result)
             {
@@ -124,7 +122,7 @@ namespace IS.DaldeNia.DAL.Payment
                     if (!string.IsNullOrWhiteSpace(item))
                     {
                         string placeholder = "{" + parameters.Count + "}";
-                        parameters.Add(item.ToString());
+                        parameters.Add(item);
                         if (_kbkString == string.Empty)
                         {
                             _kbkString = placeholder;
@@ -216,8 +214,7 @@ namespace IS.DaldeNia.DAL.Payment
 
             string query = GetPaging(selCount, start, limit, sort);
 
-            List<PersonPaymentView> result = _unitOfWork.ExecuteQuery<PersonPaymentView>(query, personNumber).ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<PersonPaymentView>(query, personNumber).ToList();
         }
 
         /// <summary>
@@ -344,8 +341,7 @@ namespace IS.DaldeNia.DAL.Payment
             string querystr = @"SELECT * FROM vwAllPayment WHERE ({0} IS NULL OR Inspectorate_Id={0}) " + GetWhereConditionsForDateLimitation(DatePaymentFrom, DatePaymentTo, DatePresentationFrom, DatePresentationTo)
                 + (!string.IsNullOrEmpty(name) ? " AND PersonFullName LIKE '%'+LTRIM(RTRIM({1}))+'%'" : "");
 
-            List<PersonPaymentView> result = _unitOfWork.ExecuteQuery<PersonPaymentView>(querystr, Inspectorate_Id, name ?? string.Empty).ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<PersonPaymentView>(querystr, Inspectorate_Id, name ?? string.Empty).ToList();
         }
 
         public override PersonPaymentView GetById(long id)

@@ -30,7 +30,7 @@ namespace IS.DaldeNia.DAL.Payment
             beginDate = beginDate.StartOfDay();
             endDate = endDate.EndOfDay();
 
-            var result = new List<ReportOperationView>();
+            List<ReportOperationView> result;
 
             if(isDiagramm)
             {
@@ -101,12 +101,10 @@ namespace IS.DaldeNia.DAL.Payment
             beginDate = beginDate.StartOfDay();
             endDate = endDate.EndOfDay();
 
-            var result = _unitOfWork.ExecuteQuery<ReportServiceOperationView>(
+            return _unitOfWork.ExecuteQuery<ReportServiceOperationView>(
                     "SELECT * FROM dbo.fnReportOperationWebApiService ({0}, {1}, {2}, {3})",
                     null, beginDate, endDate, null)
                 .OrderBy(x => x.GroupNumber).ThenBy(x => x.RowNumber).ToList();
-
-            return result;
         }
 
         /// <summary>

@@ -17,9 +17,7 @@ namespace IS.DaldeNia.DAL.Payment
             
 
             var result = new List<ReferenceMaterialView>();
-            var inspectorates = new List<Platform.Core.Data.Inspectorate>();
-
-            inspectorates = new InspectorateDAO(new Common.UnitOfWork(false)).GetAllWithoutZeroInspectorate(regionCode);
+            var inspectorates = new InspectorateDAO(new Common.UnitOfWork(false)).GetAllWithoutZeroInspectorate(regionCode);
             foreach (var item in inspectorates)
             {
                 result.Add(new ReferenceMaterialView()

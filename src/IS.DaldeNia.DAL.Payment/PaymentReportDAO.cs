@@ -72,10 +72,9 @@ namespace IS.DaldeNia.DAL.Payment
 			beginDate = DateHelper.StartOfDay(beginDate);
 			endDate = DateHelper.EndOfDay(endDate);
 
-			var operationsStatistic = _unitOfWork.ExecuteQuery<ReportOperationView>(
+			return _unitOfWork.ExecuteQuery<ReportOperationView>(
 				"SELECT * FROM dbo.fnReportOperationInspectorate ({0}, {1}) ORDER BY Code",
 				beginDate, endDate).ToList();
-			return operationsStatistic;
 		}
 
         /// <summary>
@@ -122,10 +121,7 @@ namespace IS.DaldeNia.DAL.Payment
 			//!!!Нашел именно такой способ, потому как иначе медленно работало
 			foreach (var item in carsCountListShort)
 			{
-				long? inspectorate = item.Id;
-				DateTime bD = beginDate;
-				DateTime eD = endDate;
-				var operationStatistic = ReportOperationConsolidated(inspectorate, bD, eD);
+				var operationStatistic = ReportOperationConsolidated(item.Id, beginDate, endDate);
 				item.MorgaggeCount = operationStatistic.Single(x => x.RowNumber == 0 && x.GroupNumber == 5).OperationCount;
 				item.GaveCertificateCount = operationStatistic.Single(x => x.RowNumber == 0 && x.GroupNumber == 6).OperationCount;
 				item.ChangeCertificateCount = operationStatistic.Single(x => x.RowNumber == 2 && x.GroupNumber == 6).OperationCount;
