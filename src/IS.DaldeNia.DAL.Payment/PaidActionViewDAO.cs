@@ -75,9 +75,9 @@ namespace IS.DaldeNia.DAL.Payment
         public List<PaidActionView> GetPaidActionViewOnDocument(long docId)
         {
             return _unitOfWork.ExecuteQuery<PaidActionView>(
-                "Select vw.Name,vw.GrzCar,vw.OperationInspectorFullName,vw.InspectorateCode, vw.MarkName,vw.CarName, vw.Id,p.PaymentDocument_Id,vw.OperationDate From vwPaidAction vw\r\n"
-                + "                                                                JOIN PaymentSet p on p.PaidAction_Id = vw.Id\r\n"
-                + "                                                                WHERE p.PaymentDocument_Id = {0} ",
+                @"Select vw.Name,vw.GrzCar,vw.OperationInspectorFullName,vw.InspectorateCode, vw.MarkName,vw.CarName, vw.Id,p.PaymentDocument_Id,vw.OperationDate From vwPaidAction vw
+                                                                JOIN PaymentSet p on p.PaidAction_Id = vw.Id
+                                                                WHERE p.PaymentDocument_Id = {0} ",
                 docId).ToList();
         }
         #region Реализация методов для PaidActionByPersonReport

@@ -59,7 +59,19 @@ namespace IS.DaldeNia.DAL.Payment
 
                 // Строка 4 должна содержать кол-во временных прописок в разделе "VI. Статистика связанная с представлением сведений о временных поездках граждан из России за границу заграничных паспортов и свидетельств"
                 var reportOperationPerm = _unitOfWork.ExecuteQuery<ReportOperationView>(
-                        "SELECT\r\n\t                    4 AS GroupNumber,\r\n\t                    0 AS RowNumber,\r\n\t                    COUNT(*) AS OperationCount,\r\n\t                    0.00 AS OperationSum,\r\n\t                    0.00 AS Penalty,\r\n\t                    0.00 AS Tax,\r\n\t                    0.00 AS GosTax\r\n                    FROM vwCheckupOperation v\r\n                    WHERE IsTempRegistration IS NOT NULL\r\n                    AND IsCheckupForOtherInsp = 0\r\n                    AND Inspectorate_Id = ISNULL({0}, v.Inspectorate_Id)\r\n                    AND (OperationDate BETWEEN {1} AND {2})",
+                        @"SELECT
+                        4 AS GroupNumber,
+                        0 AS RowNumber,
+                        COUNT(*) AS OperationCount,
+                        0.00 AS OperationSum,
+                        0.00 AS Penalty,
+                        0.00 AS Tax,
+                        0.00 AS GosTax
+                    FROM vwCheckupOperation v
+                    WHERE IsTempRegistration IS NOT NULL
+                    AND IsCheckupForOtherInsp = 0
+                    AND Inspectorate_Id = ISNULL({0}, v.Inspectorate_Id)
+                    AND (OperationDate BETWEEN {1} AND {2})",
                         inspectorate_Id, beginDate, endDate)
                         .SingleOrDefault();
                 if (reportOperationPerm != null)
@@ -69,7 +81,18 @@ namespace IS.DaldeNia.DAL.Payment
 
                 // Строка 13 должна содержать кол-во прописок по решениям других регионов в разделе "VIII. Статистика связанная с представлением информации об отсутствии оснований для регистрации и снятия с регистрационного учета по месту жительства (месту пребывания) граждан, прибывающих в Российскую Федерацию"
                 var reportOperationPerm13 = _unitOfWork.ExecuteQuery<ReportOperationView>(
-                        "SELECT\r\n\t                    13 AS GroupNumber,\r\n\t                    0 AS RowNumber,\r\n\t                    COUNT(*) AS OperationCount,\r\n\t                    0.00 AS OperationSum,\r\n\t                    0.00 AS Penalty,\r\n\t                    0.00 AS Tax,\r\n\t                    0.00 AS GosTax\r\n                    FROM vwCheckupOperation v\r\n                    WHERE IsCheckupForOtherInsp = 1\r\n                    AND Inspectorate_Id = ISNULL({0}, v.Inspectorate_Id)\r\n                    AND (OperationDate BETWEEN {1} AND {2})",
+                        @"SELECT
+                        13 AS GroupNumber,
+                        0 AS RowNumber,
+                        COUNT(*) AS OperationCount,
+                        0.00 AS OperationSum,
+                        0.00 AS Penalty,
+                        0.00 AS Tax,
+                        0.00 AS GosTax
+                    FROM vwCheckupOperation v
+                    WHERE IsCheckupForOtherInsp = 1
+                    AND Inspectorate_Id = ISNULL({0}, v.Inspectorate_Id)
+                    AND (OperationDate BETWEEN {1} AND {2})",
                         inspectorate_Id, beginDate, endDate)
                         .SingleOrDefault();
                 if (reportOperationPerm13 != null)
