@@ -13,10 +13,10 @@ namespace IS.DaldeNia.DAL.Payment
         {
         }
 
-        public List<ClaimCheck> GetByDateRange(DateTime dateTime1, DateTime dateTime2)
+        public List<ClaimCheck> GetByDateRange(DateTime beginDate, DateTime endDate)
         {
             var query = "SELECT * FROM [DaldeNia].[dbo].[ClaimCheckSet] WHERE OperationDate Between {0} and {1};";
-            return _unitOfWork.ExecuteQuery<ClaimCheck>(query, dateTime1, dateTime2).ToList();
+            return _unitOfWork.ExecuteQuery<ClaimCheck>(query, beginDate, endDate).ToList();
         }
     }
 }

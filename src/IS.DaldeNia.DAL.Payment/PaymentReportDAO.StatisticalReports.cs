@@ -26,8 +26,8 @@ namespace IS.DaldeNia.DAL.Payment
             var list = new List<CheckupDiagramViewConsolidatedReport>();
             for (int i = 1; i < 13; i++)
             {
-                var date = DateHelper.StartOfDay(new DateTime(year, i, 1));
-                var date2 = DateHelper.EndOfDay(new DateTime(year, i, DateTime.DaysInMonth(year, i)));
+                var monthBegin = DateHelper.StartOfDay(new DateTime(year, i, 1));
+                var monthEnd = DateHelper.EndOfDay(new DateTime(year, i, DateTime.DaysInMonth(year, i)));
                 var collection =
                _unitOfWork.ExecuteQuery<CheckupDiagramViewConsolidatedReport>(@"SELECT  SUM(TractorsAndOther)AS TractorsAndOther,
 																	SUM(Trailer) AS Trailer, 
@@ -53,7 +53,7 @@ namespace IS.DaldeNia.DAL.Payment
 																	SUM(GosTaxGrainAgricalturalMachines) AS GosTaxGrainAgricalturalMachines,
 																	SUM(GosTaxOtherAgricalturalMachines) AS GosTaxOtherAgricalturalMachines,
 																	PersonGroup_Id 
-																	FROM " + fnNameGetCheckupDiagram + " ({0}, {1},{2}) Group by PersonGroup_Id", inspectorate_Id,date, date2).ToList();
+																	FROM " + fnNameGetCheckupDiagram + " ({0}, {1},{2}) Group by PersonGroup_Id", inspectorate_Id,monthBegin, monthEnd).ToList();
                 foreach (var b in collection)
                 {
                     b.Month = i;
@@ -62,10 +62,10 @@ namespace IS.DaldeNia.DAL.Payment
                 }
                 if (collection.Count ==1)
                 {
-                    var u = collection[0].PersonGroup_Id == 1 ? 2 : 1;
+                    var otherPersonGroup_Id = collection[0].PersonGroup_Id == 1 ? 2 : 1;
                     list.Add(new CheckupDiagramViewConsolidatedReport
                     {
-                        PersonGroup_Id = u,
+                        PersonGroup_Id = otherPersonGroup_Id,
                         CountBlanksForageAgricalturalMachines = 0,
                         CountBlanksGrainAgricalturalMachines = 0,
                         CountBlanksOtherAgricalturalMachines = 0,

@@ -5,6 +5,6 @@ namespace IS.DaldeNia.DAL.Payment.Interface
 {
     public interface IOkatoDAO : IAbstractDAO<OKATO>
     {
-        OKATO FindDefaultForSite(long? item_id, long? inspectorate_id);
+        OKATO FindDefaultForSite(long? exceptId, long? inspectorate_id);
         }
 }
